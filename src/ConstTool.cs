@@ -1,0 +1,94 @@
+/// <summary>
+/// Holds layer names that have to match the layers set up in the project.
+/// </summary>
+public class LayersName
+{
+    public const string ExhibitionVehicle = "ExhibitionVehicle";
+    public const string DriveVehicle = "DriveVehicle";
+    public const string MiniMap = "MiniMap";
+    public const string Building = "Building";
+    public const string Traffic = "Traffic";
+    public const string TrafficSenor = "TrafficSenor";
+    public const string TrafficDetection = "TrafficDetection";
+    public const string Prop = "Prop";
+    public const string Mission = "Mission";
+
+    public static int LayerExhibitionVehicle
+    {
+        get { return GetLayerMask(ExhibitionVehicle); }
+    }
+
+    public static int LayerDriveVehicle
+    {
+        get { return GetLayerMask(DriveVehicle); }
+    }
+
+    public static int LayerMiniMap
+    {
+        get { return GetLayerMask(MiniMap); }
+    }
+
+    public static int LayerBuilding
+    {
+        get { return GetLayerMask(Building); }
+    }
+
+    public static int LayerTraffic
+    {
+        get { return GetLayerMask(Traffic); }
+    }
+
+    public static int LayerTrafficSenor
+    {
+        get { return GetLayerMask(TrafficSenor); }
+    }
+
+    public static int LayerTrafficDetection
+    {
+        get { return GetLayerMask(TrafficDetection); }
+    }
+
+    public static int LayerProp
+    {
+        get { return GetLayerMask(Prop); }
+    }
+
+    public static int LayerMission
+    {
+        get { return GetLayerMask(Mission); }
+    }
+
+    /// <summary>
+    /// Despite the name, this returns the layer index, not a bitmask, and gives -1 for an unknown
+    /// name; shift 1 by it to build a mask.
+    /// </summary>
+    static int GetLayerMask(string layerName)
+    {
+        return UnityEngine.LayerMask.NameToLayer(layerName);
+    }
+}
+
+/// <summary>
+/// Holds tag strings that have to match tags defined in the project.
+/// </summary>
+public class Tags
+{
+    public const string Untagged = "Untagged";
+    public const string Player = "Player";
+    public const string CityConfig = "CityConfig";
+    public const string TaskTrigger = "TaskTrigger";
+    public const string ImpactItem = "ImpactItem";
+    public const string MapLeftBottom = "MapLeftBottom";
+    public const string MapRightTop = "MapRightTop";
+    public const string MiniMap = "MiniMap";
+
+    public const string PlayerVehicleBodyCollider = "PlayerVehicleBodyCollider";
+    public const string TrafficVehicleBodyCollider = "TrafficVehicleBodyCollider";
+
+    public const string CrossArea = "CrossArea";
+    public const string CrossPathfinderCollider = "CrossPathfinderCollider";
+    public const string TrafficLightWaitArea = "TrafficLightWaitArea";
+    public const string TrafficLightProofArea = "TrafficLightProofArea";
+    public const string TrafficLightRateLimitCollider = "TrafficLightRateLimitCollider";
+    public const string TrafficVehicle = "TrafficVehicle";
+}

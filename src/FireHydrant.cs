@@ -1,0 +1,131 @@
+using UnityEngine;
+
+/// <summary>
+/// Heaviest prop with the highest threshold. On a crash it also plays an effect at its original
+/// spot.
+/// </summary>
+public class FireHydrant : BaseImpactItem
+{
+    // 【可变参数】
+    private const int AUTO_CLEAN_DELAY = 10; //自动清理延时
+    private const float AUTO_CLEAN_CHECK_SPEED = 0.1f; //自动清理速度检查阈值 
+    private const int BREKAGE_IMPLUSE = 26000; //破坏载具速度阈值
+    private const float DAMAGE_VEHICLE_COEF = 0.5f; //对载具速度造成率 
+
+    // 【不可变参数】
+    private const int MASS = 100; //质量
+
+    [Header("【-----恢复参数----】")]
+    public Vector3 OriginalPosition; //原始设置位置
+    public Quaternion OtignalRatation; //原点旋转
+    public bool OriginalIsUnlockGround; //原始是否锁地设置
+    public BoxCollider Collider;
+
+    //Flag
+    private bool _isOpenAutoClean; //是否开开启自动清理 (AUTO_CLEAN_DELAY秒内速度小于AUTO_CLEAN_CHECK_SPEED 就清理掉)
+    private float _waitToCleanTime;
+
+    /// <summary>
+    /// Auto clean starts off; it waits ten seconds, longer than the other props.
+    /// </summary>
+    private void Awake()
+    {
+        _isOpenAutoClean = false;
+    }
+    public override void RecordOriginalInfo()
+    {
+        OriginalPosition = transform.position;
+        OtignalRatation = transform.rotation;
+        OriginalIsUnlockGround = IslockGround;
+    }
+    /// <summary>
+    /// Restores the saved pose and lock state, sets kinematic to match the lock flag, and turns
+    /// auto clean off.
+    /// </summary>
+    public override void RecoverItem()
+    {
+        transform.position = OriginalPosition;
+        transform.rotation = OtignalRatation;
+        IslockGround = OriginalIsUnlockGround;
+        CurRigidbody.isKinematic = IslockGround ? true : false;
+        _isOpenAutoClean = false;
+        OpenPhysics();
+    }
+    public override void OpenAutoClean()
+    {
+        _isOpenAutoClean = true;
+    }
+    /// <summary>
+    /// The effect is placed at OriginalPosition, not the current position, so it stays where the
+    /// hydrant stood even after the hydrant is knocked away. It is stopped ten seconds later
+    /// through the timer.
+    /// </summary>
+    public override void Crash(Collision other)
+    {
+        var fxObj = FxControlManager.Instance.PlayFx(1001001, OriginalPosition);
+        TimerManager.Instance.AddDelayInvoke(10f, () =>
+        {
+            fxObj.Stop();
+        });
+    }
+    public override void BeHit(float impulse)
+    {
+
+    }
+    /// <summary>
+    /// Hides the hydrant after more than ten seconds in a row below AUTO_CLEAN_CHECK_SPEED; any
+    /// faster frame resets the count to zero.
+    /// </summary>
+    private void Update()
+    {
+        // 逻辑小于某个速度就自动清理
+        if (_isOpenAutoClean == true)
+        {
+            var curSpeed = UtilsTools.GetSpeed(CurRigidbody);
+            if (curSpeed < AUTO_CLEAN_CHECK_SPEED)
+            {
+                _waitToCleanTime += Time.deltaTime;
+                if (_waitToCleanTime > AUTO_CLEAN_DELAY)
+                {
+                    ClosePhysics();
+                    this.gameObject.SetActive(false);
+                }
+            }
+            else
+            {
+                _waitToCleanTime = 0f;
+            }
+        }
+    }
+    /// <summary>
+    /// Gravity and the collider are turned off before the object is deactivated; OpenPhysics
+    /// restores both.
+    /// </summary>
+    private void ClosePhysics()
+    {
+        CurRigidbody.useGravity = false;
+        Collider.enabled = false;
+    }
+    private void OpenPhysics()
+    {
+        Collider.enabled = true;
+        CurRigidbody.useGravity = true;
+    }
+    [ContextMenu("初始化设置组件")]
+    public override void InitSetCom()
+    {
+        UtilsTools.SetTag(gameObject, "ImpactItem");
+        CurRigidbody = transform.GetComponent<Rigidbody>();
+        if (CurRigidbody == null)
+        {
+            CurRigidbody = gameObject.AddComponent<Rigidbody>();
+        }
+        Collider = transform.GetComponent<BoxCollider>();
+        IslockGround = true;
+        BreakageImpluse = BREKAGE_IMPLUSE;
+        DamageVehicleCoef = DAMAGE_VEHICLE_COEF;
+        CurRigidbody.mass = MASS;
+        RecordOriginalInfo();
+        RecoverItem();
+    }
+}

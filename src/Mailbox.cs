@@ -1,0 +1,120 @@
+using UnityEngine;
+
+/// <summary>
+/// Unlocked prop with a zero threshold, a damage coefficient of 0.2 and a mass of 30.
+/// </summary>
+public class Mailbox : BaseImpactItem
+{
+    // 【可变参数】
+    private const int AUTO_CLEAN_DELAY = 5; //自动清理延时
+    private const float AUTO_CLEAN_CHECK_SPEED = 0.1f; //自动清理速度检查阈值 
+    private const int BREKAGE_IMPLUSE = 0; //破坏载具速度阈值
+    private const float DAMAGE_VEHICLE_COEF = 0.2f; //对载具速度造成率 
+
+    // 【不可变参数】
+    private const int MASS = 30; //质量
+
+    [Header("【-----恢复参数----】")]
+    public Vector3 OriginalPosition; //原始设置位置
+    public Quaternion OtignalRatation; //原点旋转
+    public bool OriginalIsUnlockGround; //原始是否锁地设置
+    public BoxCollider Collider;
+
+    //Flag
+    private bool _isOpenAutoClean; //是否开开启自动清理 (AUTO_CLEAN_DELAY秒内速度小于AUTO_CLEAN_CHECK_SPEED 就清理掉)
+    private float _waitToCleanTime;
+
+    /// <summary>
+    /// Auto clean stays off until OpenAutoClean is called.
+    /// </summary>
+    private void Awake()
+    {
+        _isOpenAutoClean = false;
+    }
+    public override void RecordOriginalInfo()
+    {
+        OriginalPosition = transform.position;
+        OtignalRatation = transform.rotation;
+        OriginalIsUnlockGround = IslockGround;
+    }
+    /// <summary>
+    /// Restores the saved pose. The saved lock flag is false, so the mailbox stays non-kinematic
+    /// and auto clean is turned off.
+    /// </summary>
+    public override void RecoverItem()
+    {
+        transform.position = OriginalPosition;
+        transform.rotation = OtignalRatation;
+        IslockGround = OriginalIsUnlockGround;
+        CurRigidbody.isKinematic = IslockGround ? true : false;
+        _isOpenAutoClean = false;
+        OpenPhysics();
+    }
+    public override void OpenAutoClean()
+    {
+        _isOpenAutoClean = true;
+    }
+    public override void Crash(Collision other)
+    {
+        
+    }
+    public override void BeHit(float impulse)
+    {
+        
+    }
+    /// <summary>
+    /// Hides the mailbox after more than five seconds in a row below AUTO_CLEAN_CHECK_SPEED, one
+    /// second longer than most props; a faster frame restarts the count.
+    /// </summary>
+    private void Update()
+    {
+        // 逻辑小于某个速度就自动清理
+        if (_isOpenAutoClean == true)
+        {
+            var curSpeed = UtilsTools.GetSpeed(CurRigidbody);
+            if (curSpeed < AUTO_CLEAN_CHECK_SPEED)
+            {
+                _waitToCleanTime += Time.deltaTime;
+                if (_waitToCleanTime > AUTO_CLEAN_DELAY)
+                {
+                    ClosePhysics();
+                    this.gameObject.SetActive(false);
+                }
+            }
+            else
+            {
+                _waitToCleanTime = 0f;
+            }
+        }
+    }
+    /// <summary>
+    /// Gravity and the collider are switched off together; OpenPhysics reverses both.
+    /// </summary>
+    private void ClosePhysics()
+    {
+        CurRigidbody.useGravity = false;
+        Collider.enabled = false;
+    }
+    private void OpenPhysics()
+    {
+        Collider.enabled = true;
+        CurRigidbody.useGravity = true;
+    }
+    [ContextMenu("初始化设置组件")]
+    public override void InitSetCom()
+    {
+        UtilsTools.SetTag(gameObject, "ImpactItem");
+        CurRigidbody = transform.GetComponent<Rigidbody>();
+        if (CurRigidbody == null)
+        {
+            CurRigidbody = gameObject.AddComponent<Rigidbody>();
+        }
+        Collider = transform.GetComponent<BoxCollider>();
+        IslockGround = false;
+        BreakageImpluse = BREKAGE_IMPLUSE;
+        DamageVehicleCoef = DAMAGE_VEHICLE_COEF;
+        CurRigidbody.mass = MASS;
+        RecordOriginalInfo();
+        RecoverItem();
+    }
+}

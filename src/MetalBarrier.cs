@@ -1,0 +1,120 @@
+using UnityEngine;
+
+/// <summary>
+/// Locked barrier: light at a mass of 30, but with a 9000 threshold.
+/// </summary>
+public class MetalBarrier : BaseImpactItem
+{
+    // 【可变参数】
+    private const int AUTO_CLEAN_DELAY = 4; //自动清理延时
+    private const float AUTO_CLEAN_CHECK_SPEED = 0.1f; //自动清理速度检查阈值 
+    private const int BREKAGE_IMPLUSE = 9000; //破坏载具速度阈值
+    private const float DAMAGE_VEHICLE_COEF = 0.1f; //对载具速度造成率 
+
+    // 【不可变参数】
+    private const int MASS = 30; //质量
+
+    [Header("【-----恢复参数----】")]
+    public Vector3 OriginalPosition; //原始设置位置
+    public Quaternion OtignalRatation; //原点旋转
+    public bool OriginalIsUnlockGround; //原始是否锁地设置
+    public BoxCollider Collider;
+
+    //Flag
+    private bool _isOpenAutoClean; //是否开开启自动清理 (AUTO_CLEAN_DELAY秒内速度小于AUTO_CLEAN_CHECK_SPEED 就清理掉)
+    private float _waitToCleanTime;
+
+    /// <summary>
+    /// Auto clean stays off until OpenAutoClean is called, so an untouched barrier is never hidden.
+    /// </summary>
+    private void Awake()
+    {
+        _isOpenAutoClean = false;
+    }
+    public override void RecordOriginalInfo()
+    {
+        OriginalPosition = transform.position;
+        OtignalRatation = transform.rotation;
+        OriginalIsUnlockGround = IslockGround;
+    }
+    /// <summary>
+    /// Restores the saved pose and lock state; a locked barrier becomes kinematic again and auto
+    /// clean is turned off.
+    /// </summary>
+    public override void RecoverItem()
+    {
+        transform.position = OriginalPosition;
+        transform.rotation = OtignalRatation;
+        IslockGround = OriginalIsUnlockGround;
+        CurRigidbody.isKinematic = IslockGround ? true : false;
+        _isOpenAutoClean = false;
+        OpenPhysics();
+    }
+    public override void OpenAutoClean()
+    {
+        _isOpenAutoClean = true;
+    }
+    public override void Crash(Collision other)
+    {
+
+    }
+    public override void BeHit(float impulse)
+    {
+
+    }
+    /// <summary>
+    /// Hides the barrier after more than four seconds in a row below AUTO_CLEAN_CHECK_SPEED; at 60
+    /// fps that is about 240 slow frames in a row.
+    /// </summary>
+    private void Update()
+    {
+        // 逻辑小于某个速度就自动清理
+        if (_isOpenAutoClean == true)
+        {
+            var curSpeed = UtilsTools.GetSpeed(CurRigidbody);
+            if (curSpeed < AUTO_CLEAN_CHECK_SPEED)
+            {
+                _waitToCleanTime += Time.deltaTime;
+                if (_waitToCleanTime > AUTO_CLEAN_DELAY)
+                {
+                    ClosePhysics();
+                    this.gameObject.SetActive(false);
+                }
+            }
+            else
+            {
+                _waitToCleanTime = 0f;
+            }
+        }
+    }
+    /// <summary>
+    /// Gravity and the collider go off together, and OpenPhysics turns both back on.
+    /// </summary>
+    private void ClosePhysics()
+    {
+        CurRigidbody.useGravity = false;
+        Collider.enabled = false;
+    }
+    private void OpenPhysics()
+    {
+        Collider.enabled = true;
+        CurRigidbody.useGravity = true;
+    }
+    [ContextMenu("初始化设置组件")]
+    public override void InitSetCom()
+    {
+        UtilsTools.SetTag(gameObject, "ImpactItem");
+        CurRigidbody = transform.GetComponent<Rigidbody>();
+        if (CurRigidbody == null)
+        {
+            CurRigidbody = gameObject.AddComponent<Rigidbody>();
+        }
+        Collider = transform.GetComponent<BoxCollider>();
+        IslockGround = true;
+        BreakageImpluse = BREKAGE_IMPLUSE;
+        DamageVehicleCoef = DAMAGE_VEHICLE_COEF;
+        CurRigidbody.mass = MASS;
+        RecordOriginalInfo();
+        RecoverItem();
+    }
+}
