@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CitySimulation;
 
-public delegate void GuideEventHandle();
 /// <summary>
 /// 驾驶面板
 /// </summary>

@@ -74,6 +74,7 @@ public class EndlessPickPatientMissionInfoDialog : BaseDialog<EndlessPickPatient
         RefreshScore();
         _mission.OnScoreChangeEvent += RefreshScore;
         TimerManager.Instance.UpdateDelegateEvent += Update;
+        TimerManager.Instance.UpdateDelegateEvent += _flashTxtCountDown.Update;
     }
 
     public override void AfterHide()
@@ -85,6 +86,7 @@ public class EndlessPickPatientMissionInfoDialog : BaseDialog<EndlessPickPatient
             _mission.OnScoreChangeEvent -= RefreshScore;
         }
         TimerManager.Instance.UpdateDelegateEvent -= Update;
+        TimerManager.Instance.UpdateDelegateEvent -= _flashTxtCountDown.Update;
     }
 
     public override void Update()

@@ -89,5 +89,16 @@ public enum UIComType
     DisplayText,
     BtnFollowCamera,
     BtnTopCamera,
-    BtnCockpit
+    BtnCockpit,
+    LevelLattic,
+    TaskNormalItem,
+    TaskEndlessItem,
+    NormalPickPatientProcessItem,
+    TaskAimItem,
+    TaskAwardLimitItem,
+    GuideSlideToGearD,
+    RechargeItem,
+    CheckInItem,
+    MessageItem,
+    MapIconItem
 }

@@ -1,6 +1,5 @@
 using CitySimulation;
 using Data.UI;
-using TALRIMEX.Instance.PlayerPrefsTools;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

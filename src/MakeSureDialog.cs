@@ -154,7 +154,7 @@ public class MakeSureDialog : BaseDialog<MakeSureDialog>
     /// Show runs before the text and handlers are set, so AfterShow sets only the fixed labels.
     /// Either handler may be null.
     /// </summary>
-    public void ShowInfo(string des, OnMakeSureBtnClickHandle btnYesHandle, OnMakeSureBtnClickHandle btnNoHandle)
+    public void ShowInfo(string des, OnMakeSureBtnClickHandle btnYesHandle, OnMakeSureBtnClickHandle btnNoHandle = null)
     {
         Show();
 

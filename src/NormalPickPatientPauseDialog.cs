@@ -147,7 +147,7 @@ public class NormalPickPatientPauseDialog : BaseAdDialog<NormalPickPatientPauseD
         // before.
         switch (_content.TaskRewardType)
         {
-            case TaskRewardType.Game_Money:
+            case TaskRewardType.FixedMoney:
                 _txtRewardName.text = UtilsTools.MoneyName;
                 _txtRewardCount.text = _content.RewardParam.ToString();
                 break;

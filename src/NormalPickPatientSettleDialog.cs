@@ -139,7 +139,7 @@ public class NormalPickPatientSettleDialog : BaseAdDialog<NormalPickPatientSettl
         UISounds.Instance.PlaySound(UISounds.UISoundType.GetMoney);
         TimerManager.Instance.AddDelayInvoke(0.5f, () =>
         {
-            _fxGetMoney = FxControlManager.Instance.PlayFx(2001001, _fxGetMoneyPos);
+            _fxGetMoney = FxControlManager.Instance.PlayFx(2001001, _fxGetMoneyPos.position);
         });
         _txtTitle.text = LanguageManager.Instance.GetValue(1021001);
         _txtRecordTitle.text = LanguageManager.Instance.GetValue(1021002);

@@ -68,7 +68,7 @@ public class RechargeDialog : BaseDialog<RechargeDialog>
         _rechargeItemContent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(1093,109);
 
         //解析DIC
-        List<QiXunProduct> datas = ContentManager.Instance.DataToList<QiXunProduct>(ContentManager.Instance.DicQiXunRechargeContents);
+        List<AlneNorProduct> datas = ContentManager.Instance.DataToList<AlneNorProduct>(ContentManager.Instance.DicQiXunRechargeContents);
         
         // One row is built per product in the recharge data. An empty list leaves the grid empty,
         // with no placeholder row.
@@ -76,7 +76,7 @@ public class RechargeDialog : BaseDialog<RechargeDialog>
         {
             Debug.Log(datas.Count);
             RechargeItem rechagreItem = new RechargeItem(UIComType.RechargeItem, _rechargeItemContent);
-            rechagreItem.QiXunSetRechargeContent = datas[i];
+            rechagreItem.AlneNorSetRechargeContent = datas[i];
             rechagreItem.SetCom();
         }
 

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.Purchasing;
 /// <summary>
 /// 兑换码弹窗
 /// </summary>

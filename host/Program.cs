@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does Unity's part and no more: builds the scenes the game loads, runs the frame loop and turns
+/// typed commands into taps, ticks and moves. After each command it prints the screen as text.
+/// </summary>
+public class GameHost
+{
+    /// <summary>Frames run after each command, so that what it started can settle.</summary>
+    public const int SETTLE_FRAMES = 3;
+
+    /// <summary>Whether the city (scene 2) has been built: the car exists only there.</summary>
+    private bool _inCity;
+
+    public GameHost()
+    {
+        Engine.LoadSceneHandler = BuildScene;
+    }
+
+    /// <summary>Builds scene 0 (the object holding FirstIn) and runs frames until the city is up.</summary>
+    public void Start()
+    {
+        BuildScene(0);
+        Tick(60);
+    }
+
+    private void BuildScene(int index)
+    {
+        if (index == 0)
+        {
+            new GameObject("FirstIn").AddComponent<FirstIn>();
+        }
+        else if (index == 2)
+        {
+            // The scene's references are wired as Unity's scene file would, then the scene wakes.
+            GameObject city = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/City"));
+            city.name = "City";
+            CityStartIn cityStartIn = city.GetComponent<CityStartIn>();
+            cityStartIn.CityConfig = city.transform.Find("CityConfig").GetComponent<CityConfig>();
+            cityStartIn.MiniMap = city.transform.Find("MiniMap").GetComponent<MiniMap>();
+            _inCity = true;
+            city.SetActive(true);
+        }
+        Console.WriteLine("scene " + index + " loaded");
+    }
+
+    public void Tick(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Engine.Frame();
+        }
+    }
+
+    /// <summary>Runs one typed command and returns the screen after it, or null for quit.</summary>
+    public string Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return Screen();
+        }
+        string result = null;
+        switch (words[0])
+        {
+            case "quit":
+                return null;
+            case "tick":
+                Tick(int.Parse(words[1]));
+                break;
+            case "place":
+                if (!_inCity) { result = "no car yet"; break; }
+                Place(Parse(words[1]), Parse(words[2]));
+                break;
+            case "click":
+            case "down":
+            case "up":
+            case "type":
+            case "toggle":
+            case "slide":
+                GameObject go = FindPath(words[1]);
+                if (go == null)
+                {
+                    result = "no such object: " + words[1];
+                    break;
+                }
+                bool reached = Act(words[0], go, words.Length > 2 ? words[2] : "");
+                if (!reached)
+                {
+                    result = "not reached: " + words[1];
+                }
+                break;
+            default:
+                result = "unknown command: " + words[0];
+                break;
+        }
+        Tick(SETTLE_FRAMES);
+        return (result != null ? result + "\n" : "") + Screen();
+    }
+
+    private static float Parse(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    private static bool Act(string verb, GameObject go, string arg)
+    {
+        switch (verb)
+        {
+            case "down":
+                return Engine.PointerDown(go);
+            case "up":
+                return Engine.PointerUp(go);
+            case "type":
+                InputField input = go.GetComponent<InputField>();
+                if (input == null || !go.activeInHierarchy) return false;
+                input.text = arg;
+                return true;
+            case "slide":
+                Slider slider = go.GetComponent<Slider>();
+                if (slider == null || !go.activeInHierarchy) return false;
+                slider.value = Parse(arg);
+                return true;
+            default:
+                // A toggle flips on a tap, as on the device.
+                return Engine.Click(go);
+        }
+    }
+
+    /// <summary>Puts the car at a point of the city, standing still: it stands in for driving there.</summary>
+    private static void Place(float x, float z)
+    {
+        EVP.VehicleController car = CitySimulation.VehicleManager.Instance.CurVehicleController;
+        car.StopVehicle();
+        Rigidbody body = car.GetComponent<Rigidbody>();
+        if (body != null)
+        {
+            body.velocity = Vector3.zero;
+        }
+        car.transform.position = new Vector3(x, car.transform.position.y, z);
+    }
+
+    /// <summary>The panels on the canvas, top first.</summary>
+    private static List<Transform> Panels()
+    {
+        List<Transform> panels = new List<Transform>();
+        foreach (GameObject root in Engine.Roots)
+        {
+            foreach (Canvas canvas in root.GetComponentsInChildren<Canvas>(true))
+            {
+                for (int i = canvas.transform.childCount - 1; i >= 0; i--)
+                {
+                    Transform panel = canvas.transform.GetChild(i);
+                    if (panel.gameObject.activeInHierarchy)
+                    {
+                        panels.Add(panel);
+                    }
+                }
+            }
+        }
+        return panels;
+    }
+
+    /// <summary>A path as the commands take it: the panel's own name first.</summary>
+    public static GameObject FindPath(string path)
+    {
+        int cut = path.IndexOf('/');
+        string panelName = cut < 0 ? path : path.Substring(0, cut);
+        foreach (Transform panel in Panels())
+        {
+            if (panel.name != panelName) continue;
+            Transform found = cut < 0 ? panel : panel.Find(path.Substring(cut + 1));
+            if (found != null) return found.gameObject;
+        }
+        return null;
+    }
+
+    private static string PathOf(Transform t, Transform panel)
+    {
+        string path = t.name;
+        while (t != panel)
+        {
+            t = t.parent;
+            path = t.name + "/" + path;
+        }
+        return path;
+    }
+
+    /// <summary>Every visible panel, top first, with its visible texts and its clickable controls; then the car.</summary>
+    public string Screen()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (Transform panel in Panels())
+        {
+            sb.Append("[").Append(panel.name).Append("]\n");
+            foreach (Text text in panel.GetComponentsInChildren<Text>(false))
+            {
+                if (!string.IsNullOrEmpty(text.text))
+                {
+                    sb.Append("  ").Append(text.text.Replace("\n", " ")).Append("\n");
+                }
+            }
+            List<string> controls = new List<string>();
+            foreach (Selectable control in panel.GetComponentsInChildren<Selectable>(false))
+            {
+                if (control.interactable)
+                {
+                    controls.Add(PathOf(control.transform, panel));
+                }
+            }
+            if (controls.Count > 0)
+            {
+                sb.Append("  > ").Append(string.Join("  ", controls)).Append("\n");
+            }
+        }
+        EVP.VehicleController car = _inCity ? CitySimulation.VehicleManager.Instance.CurrentCar : null;
+        if (car != null)
+        {
+            Vector3 p = car.transform.position;
+            GearBox gearBox = CitySimulation.VehicleManager.Instance.CurGearBox;
+            sb.Append(string.Format(CultureInfo.InvariantCulture, "car ({0:F1}, {1:F1}) speed {2:F1} km/h gear {3}\n",
+                p.x, p.z, car.speed * 3.6f, gearBox != null ? gearBox.TransmissionGearSelector.ToString() : "-"));
+        }
+        return sb.ToString();
+    }
+}
+
+public static class Program
+{
+    public static void Main()
+    {
+        GameHost host = new GameHost();
+        host.Start();
+        Console.WriteLine(host.Screen());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string screen = host.Run(line);
+            if (screen == null)
+            {
+                break;
+            }
+            Console.WriteLine("> " + line);
+            Console.WriteLine(screen);
+        }
+    }
+}

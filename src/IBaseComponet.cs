@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a pooled list element (see BaseComponet).
+/// </summary>
+public interface IBaseComponet
+{
+}

@@ -1,0 +1,159 @@
+// Stand-in for the Unity engine: Resources.Load of text assets, views (prefab files) and placeholder art.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> _cache = new Dictionary<(string, Type), Object>();
+        static Dictionary<string, Type> _types;
+        internal static void ClearCache() => _cache.Clear();
+        static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null) return null;
+            if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return (Load(path, typeof(GameObject)) as GameObject)?.GetComponent(systemTypeInstance);
+            bool view = systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject);
+            var key = (path, view ? typeof(GameObject) : systemTypeInstance);
+            if (_cache.TryGetValue(key, out var hit) && hit) return hit;
+            if (view && systemTypeInstance == typeof(Object) && _cache.TryGetValue((path, typeof(TextAsset)), out hit)) return hit;
+            Object o = LoadUncached(path, systemTypeInstance);
+            if (o != null) { o.name = o is GameObject || o is TextAsset ? Path.GetFileName(path) : path; _cache[o is TextAsset ? (path, typeof(TextAsset)) : key] = o; }
+            return o;
+        }
+        static Object LoadUncached(string path, Type type)
+        {
+            string file = Path.Combine(Root, path);
+            if ((type == typeof(Object) || type == typeof(GameObject)) && File.Exists(file + ".prefab")) return LoadView(file + ".prefab");
+            if ((type == typeof(Object) || type == typeof(TextAsset)) && File.Exists(file + ".txt"))
+                return new TextAsset(File.ReadAllBytes(file + ".txt"));
+            // art is not here: a blank placeholder whenever asked
+            if (type == typeof(Sprite)) return new Sprite();
+            if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
+            if (type == typeof(AudioClip)) return new AudioClip();
+            if (type == typeof(Material)) return new Material((Shader)null);
+            if (type == typeof(Mesh)) return new Mesh();
+            return null;
+        }
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var one = Load<T>(path);
+            return one != null ? new[] { one } : new T[0];
+        }
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static void UnloadUnusedAssets() { }
+
+        #region views
+        // a view file: one object a line, "path [active=false] Component key=value ... Component ...", root is "."
+        static GameObject LoadView(string file)
+        {
+            bool was = Engine.LoadingAsset;
+            Engine.LoadingAsset = true;
+            try
+            {
+                var root = new GameObject(Path.GetFileNameWithoutExtension(file));
+                int n = 0;
+                foreach (var raw in File.ReadAllLines(file))
+                {
+                    n++;
+                    var line = raw.Trim();
+                    if (line.Length == 0 || line.StartsWith("#")) continue;
+                    var words = Regex.Matches(line, "[^\\s\"=]+=\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value).ToList();
+                    var go = words[0] == "." ? root : Child(root, words[0]);
+                    object target = go;
+                    for (int i = 1; i < words.Count; i++)
+                    {
+                        string w = words[i];
+                        int eq = w.IndexOf('=');
+                        if (eq > 0)
+                        {
+                            string k = w.Substring(0, eq), v = w.Substring(eq + 1);
+                            if (v.Length >= 2 && v[0] == '"' && v[v.Length - 1] == '"') v = v.Substring(1, v.Length - 2);
+                            if (target is GameObject g && k == "active") g._activeSelf = bool.Parse(v);
+                            else SetMember(target, k, v, file, n);
+                            continue;
+                        }
+                        var type = FindType(w);
+                        if (type == null) { Debug.LogError($"{file}:{n}: no component type '{w}'"); target = null; continue; }
+                        target = go.GetComponent(type) is Component have && (have is Transform) ? have : go.AddComponent(type);
+                    }
+                }
+                return root;
+            }
+            finally { Engine.LoadingAsset = was; }
+        }
+        static GameObject Child(GameObject root, string path)
+        {
+            var t = root.transform;
+            foreach (var part in path.Split('/'))
+            {
+                if (part.Length == 0 || part == ".") continue;
+                var next = t._children.FirstOrDefault(c => c.name == part);
+                if (next == null)
+                {
+                    var go = new GameObject(part, false, t is RectTransform);
+                    go.transform._parent = t; t._children.Add(go.transform);
+                    next = go.transform;
+                }
+                t = next;
+            }
+            return t.gameObject;
+        }
+        internal static Type FindType(string name)
+        {
+            if (_types == null)
+            {
+                _types = new Dictionary<string, Type>();
+                var asms = new List<Assembly> { typeof(Object).Assembly };
+                try { asms.Add(Assembly.Load("Game")); } catch (Exception) { }
+                asms.AddRange(AppDomain.CurrentDomain.GetAssemblies());
+                foreach (var a in asms.Distinct())
+                {
+                    Type[] ts;
+                    try { ts = a.GetTypes(); } catch (ReflectionTypeLoadException e) { ts = e.Types.Where(t => t != null).ToArray(); }
+                    foreach (var t in ts)
+                        if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !_types.ContainsKey(t.Name)) _types[t.Name] = t;
+                }
+            }
+            return _types.TryGetValue(name, out var r) ? r : null;
+        }
+        static void SetMember(object target, string key, string value, string file, int line)
+        {
+            if (target == null) return;
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                var p = t.GetProperty(key, f);
+                if (p != null && p.CanWrite) { p.SetValue(target, Parse(value, p.PropertyType)); return; }
+                var fi = t.GetField(key, f);
+                if (fi != null) { fi.SetValue(target, Parse(value, fi.FieldType)); return; }
+            }
+            Debug.LogError($"{file}:{line}: {target.GetType().Name} has no member '{key}'");
+        }
+        static object Parse(string v, Type t)
+        {
+            var inv = CultureInfo.InvariantCulture;
+            float[] F() => v.Split('|').Select(x => float.Parse(x, inv)).ToArray();
+            if (t == typeof(string)) return v;
+            if (t == typeof(int)) return int.Parse(v, inv);
+            if (t == typeof(float)) return float.Parse(v, inv);
+            if (t == typeof(bool)) return bool.Parse(v);
+            if (t.IsEnum) return Enum.Parse(t, v);
+            if (t == typeof(Vector3)) { var a = F(); return new Vector3(a[0], a[1], a.Length > 2 ? a[2] : 0); }
+            if (t == typeof(Vector2)) { var a = F(); return new Vector2(a[0], a[1]); }
+            if (t == typeof(Color)) { var a = F(); return new Color(a[0], a[1], a[2], a.Length > 3 ? a[3] : 1); }
+            if (t == typeof(Quaternion)) { var a = F(); return Quaternion.Euler(a[0], a[1], a[2]); }
+            return Convert.ChangeType(v, t, inv);
+        }
+        #endregion
+    }
+}

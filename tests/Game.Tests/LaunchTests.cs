@@ -1,0 +1,20 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LaunchTests : GameTest
+{
+    [Fact]
+    public void LaunchLoadsTheCityAndSchedulesTheTwoDailyReminders()
+    {
+        Host.Start();
+
+        Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        Assert.Contains(Engine.Roots, go => go.name == "City");
+        string[] reminders = AndroidJavaObject.Calls.Where(c => c.Contains("ShowNotificationRepeated")).ToArray();
+        Assert.Equal(2, reminders.Length);
+        Assert.Contains(", 12, 20, 0, 86400", reminders[0]);
+        Assert.Contains(", 19, 50, 0, 86400", reminders[1]);
+        Assert.False(PlayerPrefsTools.IsFirstIn);
+    }
+}
