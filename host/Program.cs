@@ -157,7 +157,9 @@ public class GameHost
                 for (int i = canvas.transform.childCount - 1; i >= 0; i--)
                 {
                     Transform panel = canvas.transform.GetChild(i);
-                    if (panel.gameObject.activeInHierarchy)
+                    // A hidden dialog stays active with its canvas group faded out.
+                    CanvasGroup group = panel.GetComponent<CanvasGroup>();
+                    if (panel.gameObject.activeInHierarchy && (group == null || group.alpha > 0f))
                     {
                         panels.Add(panel);
                     }

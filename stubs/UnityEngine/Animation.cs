@@ -78,7 +78,6 @@ namespace UnityEngine
             return s._clip;
         }
         public void AddClip(AnimationClip c, string newName) => _states[newName] = new AnimationState { name = newName, _clip = c };
-        public void RemoveClip(string name) => _states.Remove(name);
 
         public bool isPlaying => _states.Values.Any(s => s._playing);
         public bool IsPlaying(string name) => _states.TryGetValue(name, out var s) && s._playing;
@@ -94,7 +93,6 @@ namespace UnityEngine
             s._playing = true; s.time = 0; s._lastTime = -1; s._generation++;
             return true;
         }
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);
         public void Stop() { foreach (var s in _states.Values) Halt(s); }
         public void Stop(string name) { if (_states.TryGetValue(name, out var s)) Halt(s); }
         static void Halt(AnimationState s) { if (!s._playing) return; s._playing = false; s.time = 0; s._generation++; }

@@ -24,20 +24,14 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { currentInputModule = null; }
-        public BaseInputModule currentInputModule { get; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public GameObject pointerPress { get; set; }
-        public InputButton button { get; set; }
     }
 
     public abstract class BaseInputModule : UIBehaviour { }
@@ -68,7 +62,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
         public string name => "Scene" + buildIndex;
     }
-
 
     public static class SceneManager
     {

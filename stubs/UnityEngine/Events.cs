@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public int GetPersistentEventCount() => 0;
         public abstract int ListenerCount { get; }
         public abstract void RemoveAllListeners();
     }

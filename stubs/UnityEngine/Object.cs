@@ -48,10 +48,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T c = (T)Engine.Clone(original, parent, false, true, position, rotation);
-            return c;
-        }
+            => (T)Engine.Clone(original, parent, false, true, position, rotation);
         public static Object Instantiate(Object original) => Engine.Clone(original, null, false);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -72,8 +69,6 @@ namespace UnityEngine
 
         internal object CloneRaw() => MemberwiseClone();
     }
-
-
 
     public sealed class GameObject : Object
     {

@@ -25,7 +25,6 @@ namespace UnityEngine
             mode == ForceMode.Force ? f * Time.fixedDeltaTime / mass : mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime
             : mode == ForceMode.Impulse ? f / mass : f;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) { velocity += Delta(force, mode, mass); } }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;

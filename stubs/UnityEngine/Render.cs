@@ -5,7 +5,6 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 
     public class Camera : Behaviour
@@ -24,7 +23,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60;
         public float depth { get; set; }
         public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public int RenderCount { get; private set; }
@@ -140,8 +138,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
-        public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
-        public void SetTexture(string n, Texture t) { if (n == "_MainTex") mainTexture = t; }
     }
 
     public class Renderer : Component
@@ -149,11 +145,8 @@ namespace UnityEngine
         Material[] _materials = { new Material((Shader)null) };
         bool _enabled = true;
         public bool enabled { get => _enabled; set => _enabled = value; }
-        public bool isVisible => _enabled && gameObject.activeInHierarchy;
         public Material material { get => _materials.Length > 0 ? _materials[0] : null; set => _materials = new[] { value }; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => (Material[])_materials.Clone(); set => _materials = (Material[])value.Clone(); }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         public int sortingOrder { get; set; }
     }
     public class MeshRenderer : Renderer { }
@@ -161,27 +154,20 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public int vertexCount => vertices.Length;
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
     }
 
     public class MeshFilter : Component
     {
         Mesh _mesh = new Mesh();
         public Mesh mesh { get => _mesh; set => _mesh = value; }
-        public Mesh sharedMesh { get => _mesh; set => _mesh = value; }
     }
 
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
         public static void DrawIcon(Vector3 center, string name) { }
         public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
     }
@@ -202,16 +188,13 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public int PlayCount { get; private set; }
-        public AudioClip LastOneShot { get; private set; }
         public bool isPlaying => _playedAt >= 0 && (loop || clip == null || Time.unscaledTime - _playedAt < clip.length / Math.Max(0.01f, Math.Abs(pitch)));
         public void Play() { _playedAt = Time.unscaledTime; PlayCount++; }
         public void Stop() { _playedAt = -1; }
         public void Pause() { _playedAt = -1; }
-        public void UnPause() => Play();
-        public void PlayOneShot(AudioClip c) { LastOneShot = c; PlayCount++; }
+        public void PlayOneShot(AudioClip c) { PlayCount++; }
         public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
     }
-
 
     public class ParticleSystem : Component
     {
@@ -234,11 +217,8 @@ namespace UnityEngine
             readonly ParticleSystem _ps;
             internal MainModule(ParticleSystem ps) { _ps = ps; }
             public bool loop { get => _ps._loop; set => _ps._loop = value; }
-            public float duration { get => _ps._duration; set => _ps._duration = value; }
-            public float simulationSpeed { get => _ps._simSpeed; set => _ps._simSpeed = value; }
             public bool playOnAwake { get => _ps._playOnAwake; set => _ps._playOnAwake = value; }
         }
         internal bool _loop = true, _playOnAwake = true;
-        internal float _duration = 5, _simSpeed = 1;
     }
 }

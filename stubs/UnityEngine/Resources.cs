@@ -44,13 +44,6 @@ namespace UnityEngine
             if (type == typeof(Mesh)) return new Mesh();
             return null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var one = Load<T>(path);
-            return one != null ? new[] { one } : new T[0];
-        }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static void UnloadUnusedAssets() { }
 
         #region views
         // a view file: one object a line, "path [active=false] Component key=value ... Component ...", root is "."

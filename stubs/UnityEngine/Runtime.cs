@@ -147,7 +147,6 @@ namespace UnityEngine
         public static void DeleteAll() { Load(); _values.Clear(); Save(); }
     }
 
-
     public static class Screen
     {
         public static int width { get; set; } = 1280;

@@ -13,14 +13,9 @@ namespace UnityEngine
         public bool blocksRaycasts { get; set; } = true;
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
-        public float scaleFactor { get; set; } = 1;
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -173,7 +168,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-        public void DeactivateInputField() => onEndEdit.Invoke(_text);
     }
 
     public abstract class LayoutGroup : UIBehaviour
