@@ -169,29 +169,53 @@ public class GameHost
         return panels;
     }
 
-    /// <summary>A path as the commands take it: the panel's own name first.</summary>
+    /// <summary>
+    /// A path as the commands take it: the panel's own name first. Where siblings share a name,
+    /// "Name#2" is the second of them.
+    /// </summary>
     public static GameObject FindPath(string path)
     {
-        int cut = path.IndexOf('/');
-        string panelName = cut < 0 ? path : path.Substring(0, cut);
+        string[] names = path.Split('/');
         foreach (Transform panel in Panels())
         {
-            if (panel.name != panelName) continue;
-            Transform found = cut < 0 ? panel : panel.Find(path.Substring(cut + 1));
+            Transform found = panel.name == names[0] ? panel : null;
+            for (int i = 1; i < names.Length && found != null; i++)
+            {
+                found = Child(found, names[i]);
+            }
             if (found != null) return found.gameObject;
+        }
+        return null;
+    }
+
+    private static Transform Child(Transform parent, string name)
+    {
+        int cut = name.LastIndexOf('#');
+        int nth = cut < 0 ? 1 : int.Parse(name.Substring(cut + 1));
+        string plain = cut < 0 ? name : name.Substring(0, cut);
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            if (parent.GetChild(i).name == plain && --nth == 0) return parent.GetChild(i);
         }
         return null;
     }
 
     private static string PathOf(Transform t, Transform panel)
     {
-        string path = t.name;
-        while (t != panel)
+        string path = "";
+        for (; t != panel; t = t.parent)
         {
-            t = t.parent;
-            path = t.name + "/" + path;
+            int same = 0, nth = 0;
+            for (int i = 0; i < t.parent.childCount; i++)
+            {
+                Transform sibling = t.parent.GetChild(i);
+                if (sibling.name != t.name) continue;
+                same++;
+                if (sibling == t) nth = same;
+            }
+            path = "/" + t.name + (same > 1 ? "#" + nth : "") + path;
         }
-        return path;
+        return panel.name + path;
     }
 
     /// <summary>Every visible panel, top first, with its visible texts and its clickable controls; then the car.</summary>

@@ -51,11 +51,12 @@ namespace Data.UI
         }
 
         /// <summary>
-        /// Opens on the car being driven.
+        /// Opens on the car being driven; the drive car is hidden while its preview stands in.
         /// </summary>
         public override void AfterShow()
         {
             base.AfterShow();
+            BaseSinglton<VehicleManager>.Instance.HideDriveVehicle();
             _listVehicleContents = ContentManager.Instance.DataToList<VehicleContent>(ContentManager.Instance.DicVehicleContents);
             _curIndex = _listVehicleContents.FindIndex(content => content.Id == SaveDataManager.Instance.CurDriveVehicleId);
             RefreshShow();
@@ -65,6 +66,7 @@ namespace Data.UI
         {
             base.AfterHide();
             BaseSinglton<VehicleManager>.Instance.ClearExhibitionVehicle();
+            BaseSinglton<VehicleManager>.Instance.CurVehicleData.SetVisble(true);
         }
 
         private void RefreshShow()
