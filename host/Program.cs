@@ -233,11 +233,14 @@ public class GameHost
                 }
             }
             List<string> controls = new List<string>();
-            foreach (Selectable control in panel.GetComponentsInChildren<Selectable>(false))
+            // Buttons, toggles and sliders while interactable, and the press-and-hold controls (pedals).
+            foreach (UnityEngine.EventSystems.IPointerDownHandler handler in panel.GetComponentsInChildren<UnityEngine.EventSystems.IPointerDownHandler>(false))
             {
-                if (control.interactable)
+                Transform control = ((Component)handler).transform;
+                Selectable selectable = control.GetComponent<Selectable>();
+                if ((selectable == null || selectable.interactable) && !controls.Contains(PathOf(control, panel)))
                 {
-                    controls.Add(PathOf(control.transform, panel));
+                    controls.Add(PathOf(control, panel));
                 }
             }
             if (controls.Count > 0)

@@ -162,6 +162,7 @@ public class PickPatientsJob : BaseJob
 
     public override void FinishJob()
     {
+        TaskArrowObj.TaskArrow.CloseNavigation();
         TaskAimBackCompeletePosDone();
         InvokeOnFinishHandle();
     }

@@ -199,12 +199,14 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         bool _playing;
-        public bool isPlaying => _playing;
-        public bool isStopped => !_playing;
+        float _playedAt;
+        // a non-looping system stops by itself once its duration has passed
+        public bool isPlaying => _playing && (_loop || Time.time - _playedAt < _duration);
+        public bool isStopped => !isPlaying;
         public float time { get; set; }
         public MainModule main => new MainModule(this);
         public void Play() => Play(true);
-        public void Play(bool withChildren) { _playing = true; if (withChildren) foreach (var p in Kids()) p._playing = true; }
+        public void Play(bool withChildren) { _playing = true; _playedAt = Time.time; if (withChildren) foreach (var p in Kids()) { p._playing = true; p._playedAt = Time.time; } }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { _playing = false; if (withChildren) foreach (var p in Kids()) p._playing = false; }
         public void Pause() { _playing = false; }
@@ -218,7 +220,9 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { _ps = ps; }
             public bool loop { get => _ps._loop; set => _ps._loop = value; }
             public bool playOnAwake { get => _ps._playOnAwake; set => _ps._playOnAwake = value; }
+            public float duration { get => _ps._duration; set => _ps._duration = value; }
         }
         internal bool _loop = true, _playOnAwake = true;
+        internal float _duration = 5f;
     }
 }
