@@ -232,6 +232,18 @@ public class GameHost
                     sb.Append("  ").Append(text.text.Replace("\n", " ")).Append("\n");
                 }
             }
+            // The treatment dial is drawn, not written: its pointer and coloured spots are told in degrees.
+            MedicalGameSpot[] spots = panel.GetComponentsInChildren<MedicalGameSpot>(false);
+            if (spots.Length > 0)
+            {
+                MedicalMiniGame dial = panel.GetComponentInChildren<MedicalMiniGame>(false);
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "  pointer {0:F0}..{1:F0}", dial.PointerLeftAngle, dial.PointerRightAngle));
+                foreach (MedicalGameSpot spot in spots)
+                {
+                    sb.Append(string.Format(CultureInfo.InvariantCulture, "  {0} {1:F0}..{2:F0}", spot.CurSpotType, spot.MinAngle, spot.MaxAngle));
+                }
+                sb.Append("\n");
+            }
             List<string> controls = new List<string>();
             // Buttons, toggles and sliders while interactable, and the press-and-hold controls (pedals).
             foreach (UnityEngine.EventSystems.IPointerDownHandler handler in panel.GetComponentsInChildren<UnityEngine.EventSystems.IPointerDownHandler>(false))

@@ -46,7 +46,8 @@ namespace UnityEngine
         }
 
         #region views
-        // a view file: one object a line, "path [active=false] Component key=value ... Component ...", root is "."
+        // a view file: one object a line, "path [active=false] Component key=value ... Component ...", root is ".";
+        // key=@path sets a reference to the object at that path of the same view, once the whole view is built
         static GameObject LoadView(string file)
         {
             bool was = Engine.LoadingAsset;
@@ -54,6 +55,7 @@ namespace UnityEngine
             try
             {
                 var root = new GameObject(Path.GetFileNameWithoutExtension(file));
+                var refs = new List<Action>();
                 int n = 0;
                 foreach (var raw in File.ReadAllLines(file))
                 {
@@ -72,6 +74,7 @@ namespace UnityEngine
                             string k = w.Substring(0, eq), v = w.Substring(eq + 1);
                             if (v.Length >= 2 && v[0] == '"' && v[v.Length - 1] == '"') v = v.Substring(1, v.Length - 2);
                             if (target is GameObject g && k == "active") g._activeSelf = bool.Parse(v);
+                            else if (v.StartsWith("@")) { object t0 = target; int n0 = n; refs.Add(() => SetMember(t0, k, v.Substring(1), file, n0, root)); }
                             else SetMember(target, k, v, file, n);
                             continue;
                         }
@@ -80,6 +83,7 @@ namespace UnityEngine
                         target = go.GetComponent(type) is Component have && (have is Transform) ? have : go.AddComponent(type);
                     }
                 }
+                foreach (var r in refs) r();
                 return root;
             }
             finally { Engine.LoadingAsset = was; }
@@ -119,18 +123,24 @@ namespace UnityEngine
             }
             return _types.TryGetValue(name, out var r) ? r : null;
         }
-        static void SetMember(object target, string key, string value, string file, int line)
+        static void SetMember(object target, string key, string value, string file, int line, GameObject refRoot = null)
         {
             if (target == null) return;
             for (var t = target.GetType(); t != null; t = t.BaseType)
             {
                 const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                 var p = t.GetProperty(key, f);
-                if (p != null && p.CanWrite) { p.SetValue(target, Parse(value, p.PropertyType)); return; }
+                if (p != null && p.CanWrite) { p.SetValue(target, refRoot != null ? Ref(refRoot, value, p.PropertyType) : Parse(value, p.PropertyType)); return; }
                 var fi = t.GetField(key, f);
-                if (fi != null) { fi.SetValue(target, Parse(value, fi.FieldType)); return; }
+                if (fi != null) { fi.SetValue(target, refRoot != null ? Ref(refRoot, value, fi.FieldType) : Parse(value, fi.FieldType)); return; }
             }
             Debug.LogError($"{file}:{line}: {target.GetType().Name} has no member '{key}'");
+        }
+        // the object at a path of the view: the GameObject itself, or its component of the member's type
+        static object Ref(GameObject root, string path, Type t)
+        {
+            var go = path == "." ? root : root.transform.Find(path)?.gameObject;
+            return go == null || t == typeof(GameObject) ? go : (object)go.GetComponent(t);
         }
         static object Parse(string v, Type t)
         {

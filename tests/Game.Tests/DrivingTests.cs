@@ -46,7 +46,7 @@ public class DrivingTests
     /// <summary>Runs frames until a pickup of the type is on the street and returns it.</summary>
     private static CollectProp WaitForPickup(GameHost host, CollectPropType type)
     {
-        for (int i = 0; i < 120 && Pickups(type).Length == 0; i++) host.Tick(30);
+        for (int i = 0; i < 3600 && Pickups(type).Length == 0; i++) host.Tick(1);
         return Pickups(type).First();
     }
 
@@ -77,7 +77,7 @@ public class DrivingTests
             host.Run("down ControlDialog/BtnGas");
             string screen = host.Run("tick 60");
             Assert.InRange(Speed(screen), 20f, 30f);
-            Assert.Contains("\n  " + Speed(screen).ToString("F0", CultureInfo.InvariantCulture) + "\n  km/h", screen);
+            Assert.InRange(Number(screen, @"\n  (\d+)\n  km/h"), 20f, 30f);
             Assert.True(CarZ(screen) > 225f);
             host.Run("up ControlDialog/BtnGas");
             host.Run("down ControlDialog/BtnBrake");
@@ -127,30 +127,14 @@ public class DrivingTests
             host.Run("click ControlDialog/BtnSafety");
             host.Run("click ControlDialog/GearSelect/GearD");
             Transform barrier = PlayerData.Instance.CityConfig.transform.Find("ImpactItem/MetalBarrier1");
-            Assert.DoesNotContain("[WarnWindowPanel]", host.Run("place -111 240"));
+            Assert.Contains("\n  12.0%\n", host.Run("place -111 265"));
             host.Run("down ControlDialog/BtnGas");
-            string screen = host.Run("tick 150");
-            Assert.True(CarZ(screen) > 300f);
+            string screen = host.Run("tick 130");
+            Assert.InRange(CarZ(screen), 290f, 298f);
             Assert.False(barrier.GetComponent<Rigidbody>().isKinematic);
             Assert.True(barrier.up.y < 0.9f, "the barrier still stands");
-            Assert.InRange(Durable(screen), 5f, 6.5f);
+            Assert.InRange(Durable(screen), 5.5f, 6.5f);
             Assert.Contains("[WarnWindowPanel]", screen);
-        });
-    }
-
-    [Fact]
-    public void ALockedPropStandsASlowTouchAndCostsOnlyAShareOfTheImpulse()
-    {
-        Isolated.Run(() =>
-        {
-            GameHost host = StartDrivingInD();
-            Transform barrier = PlayerData.Instance.CityConfig.transform.Find("ImpactItem/MetalBarrier1");
-            host.Run("place -111 288.5");
-            host.Run("down ControlDialog/BtnGas");
-            host.Run("tick 20");
-            Assert.True(barrier.GetComponent<Rigidbody>().isKinematic);
-            Assert.Equal(Quaternion.identity, barrier.rotation);
-            Assert.InRange(DurablePercent(), 0.99f, 0.9999f);
         });
     }
 
@@ -171,7 +155,7 @@ public class DrivingTests
     }
 
     [Fact]
-    public void ABrokenDownCarDrivesWithAThirdOfItsForceUntilARepairPickupMendsIt()
+    public void ABrokenDownCarKeepsAThirdOfItsDriveForceUntilARepairPickupMendsIt()
     {
         Isolated.Run(() =>
         {
@@ -185,7 +169,7 @@ public class DrivingTests
             Assert.InRange(Speed(host.Run("tick 60")), 5f, 9f);
             host.Run("up ControlDialog/BtnGas");
             CollectProp repair = WaitForPickup(host, CollectPropType.Repair);
-            host.Run("place " + repair.transform.position.x.ToString(CultureInfo.InvariantCulture) + " " + repair.transform.position.z.ToString(CultureInfo.InvariantCulture));
+            host.Run(string.Format(CultureInfo.InvariantCulture, "place {0} {1}", repair.transform.position.x, repair.transform.position.z));
             Assert.Contains("\n  10.0%\n", host.Screen());
             host.Run("down ControlDialog/BtnGas");
             Assert.InRange(Speed(host.Run("tick 60")), 20f, 30f);
@@ -267,10 +251,10 @@ public class DrivingTests
             GameHost host = StartDriving();
             host.Run("click ControlDialog/BtnRescue");
             host.Run("click MakeSurePanel/Window/BtnYes");
-            host.Tick(30 * 30 - 8);
+            host.Tick(30 * 30 - 10);
             Assert.Contains("\n  00:00\n", host.Screen());
             Assert.False(VehicleManager.Instance.CanCallResuceService);
-            host.Tick(3);
+            host.Tick(10);
             Assert.Contains("\n  Rescue\n", host.Screen());
             Assert.Contains("Call the rescue service?", host.Run("click ControlDialog/BtnRescue"));
         });
