@@ -267,6 +267,17 @@ public class GameHost
             GearBox gearBox = CitySimulation.VehicleManager.Instance.CurGearBox;
             sb.Append(string.Format(CultureInfo.InvariantCulture, "car ({0:F1}, {1:F1}) speed {2:F1} km/h gear {3}\n",
                 p.x, p.z, car.speed * 3.6f, gearBox != null ? gearBox.TransmissionGearSelector.ToString() : "-"));
+            // The map's markers and the pickups on the street are drawn, not written: told by where they are.
+            List<string> marks = new List<string>();
+            foreach (MapIcon icon in UnityEngine.Object.FindObjectsOfType<MapIcon>())
+            {
+                if (icon.IconType != MapIconType.Player) marks.Add(string.Format(CultureInfo.InvariantCulture, "{0} ({1:F0}, {2:F0})", icon.IconType, icon.transform.position.x, icon.transform.position.z));
+            }
+            foreach (CollectProp prop in UnityEngine.Object.FindObjectsOfType<CollectProp>())
+            {
+                marks.Add(string.Format(CultureInfo.InvariantCulture, "pickup {0} ({1:F0}, {2:F0})", prop.Type, prop.transform.position.x, prop.transform.position.z));
+            }
+            sb.Append("map: ").Append(string.Join("  ", marks)).Append("\n");
         }
         return sb.ToString();
     }

@@ -30,7 +30,8 @@ namespace UnityEngine
             if (_pendingScene >= 0) { int s = _pendingScene; _pendingScene = -1; DoLoadScene(s); }
             foreach (var mb in Behaviours())
                 if (!mb._started && mb._awoken && mb.isActiveAndEnabled) { mb._started = true; Send(mb, "Start"); }
-            foreach (var mb in Behaviours()) if (mb._started && mb.isActiveAndEnabled) Send(mb, "FixedUpdate");
+            // as in Unity, no fixed step runs while the game is paused (timeScale 0)
+            if (Time.timeScale > 0) foreach (var mb in Behaviours()) if (mb._started && mb.isActiveAndEnabled) Send(mb, "FixedUpdate");
             Physics.Step();
             foreach (var mb in Behaviours()) if (mb._started && mb.isActiveAndEnabled) Send(mb, "Update");
             foreach (var a in Components<Animation>()) if (a.isActiveAndEnabled) a.Step(Time.deltaTime);
@@ -275,21 +276,21 @@ namespace UnityEngine
         {
             if (!Reaches(go)) return false;
             var data = new PointerEventData(EventSystem.current) { pointerPress = go };
-            Guard(() => Handler<IPointerDownHandler>(go)?.OnPointerDown(data));
-            Guard(() => Handler<IPointerUpHandler>(go)?.OnPointerUp(data));
-            Guard(() => Handler<IPointerClickHandler>(go)?.OnPointerClick(data));
+            foreach (var h in Handlers<IPointerDownHandler>(go)) Guard(() => h.OnPointerDown(data));
+            foreach (var h in Handlers<IPointerUpHandler>(go)) Guard(() => h.OnPointerUp(data));
+            foreach (var h in Handlers<IPointerClickHandler>(go)) Guard(() => h.OnPointerClick(data));
             return true;
         }
         public static bool PointerDown(GameObject go)
         {
             if (!Reaches(go)) return false;
-            Guard(() => Handler<IPointerDownHandler>(go)?.OnPointerDown(new PointerEventData(EventSystem.current) { pointerPress = go }));
+            foreach (var h in Handlers<IPointerDownHandler>(go)) Guard(() => h.OnPointerDown(new PointerEventData(EventSystem.current) { pointerPress = go }));
             return true;
         }
         public static bool PointerUp(GameObject go)
         {
             if (!Reaches(go)) return false;
-            Guard(() => Handler<IPointerUpHandler>(go)?.OnPointerUp(new PointerEventData(EventSystem.current) { pointerPress = go }));
+            foreach (var h in Handlers<IPointerUpHandler>(go)) Guard(() => h.OnPointerUp(new PointerEventData(EventSystem.current) { pointerPress = go }));
             return true;
         }
         // like Unity's event system: an exception in a handler is logged and the game goes on
@@ -298,13 +299,15 @@ namespace UnityEngine
             try { a(); }
             catch (Exception e) { Errors.Add(e); Debug.LogException(e); }
         }
-        // nearest object at or above go with an enabled handler, as Unity's event bubbling does
-        static T Handler<T>(GameObject go) where T : class
+        // every enabled handler of the nearest object at or above go that has one, as Unity's event bubbling does
+        static List<T> Handlers<T>(GameObject go) where T : class
         {
             for (var t = go.transform; t != null; t = t._parent)
-                foreach (var c in t._go._components.ToArray())
-                    if (c is T h && !c._destroyed && (!(c is Behaviour b) || b.enabled)) return h;
-            return null;
+            {
+                var list = t._go._components.ToArray().Where(c => c is T && !c._destroyed && (!(c is Behaviour b) || b.enabled)).Cast<T>().ToList();
+                if (list.Count > 0) return list;
+            }
+            return new List<T>();
         }
         static bool Reaches(GameObject go)
         {
@@ -316,7 +319,7 @@ namespace UnityEngine
                 var g = t._go.GetComponent<CanvasGroup>();
                 if (g != null && g.enabled && !g.blocksRaycasts) return false;
             }
-            var s = Handler<Selectable>(go);
+            var s = Handlers<Selectable>(go).FirstOrDefault();
             return s == null || s.IsInteractable();
         }
         #endregion
