@@ -5,6 +5,7 @@ using CitySimulation;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>The start screen, free driving, street props, pickups, the rescue service and the maps.</summary>
 public class DrivingTests
@@ -25,11 +26,6 @@ public class DrivingTests
         host.Run("click ControlDialog/BtnSafety");
         host.Run("click ControlDialog/GearSelect/GearD");
         return host;
-    }
-
-    private static float Number(string screen, string pattern)
-    {
-        return float.Parse(Regex.Match(screen, pattern).Groups[1].Value, CultureInfo.InvariantCulture);
     }
 
     private static float Speed(string screen) { return Number(screen, @"speed (-?[\d.]+) km/h"); }

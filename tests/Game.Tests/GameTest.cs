@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -70,5 +72,71 @@ public static class Isolated
         GameHost host = new GameHost();
         host.Start();
         return host;
+    }
+}
+
+/// <summary>What a player does at the host's console, for the tests that play the game.</summary>
+public static class Play
+{
+    /// <summary>Runs the commands and returns the last screen; each must reach its object.</summary>
+    public static string Do(GameHost host, params string[] commands)
+    {
+        string screen = null;
+        foreach (string command in commands)
+        {
+            screen = host.Run(command);
+            Assert.False(screen.StartsWith("no such object") || screen.StartsWith("not reached"), command + "\n" + screen);
+        }
+        return screen;
+    }
+
+    /// <summary>Ticks until the screen matches the pattern.</summary>
+    public static string Until(GameHost host, string pattern)
+    {
+        string screen = host.Screen();
+        for (int i = 0; i < 2000 && !Regex.IsMatch(screen, pattern); i++) screen = host.Run("tick 1");
+        Assert.Matches(pattern, screen);
+        return screen;
+    }
+
+    /// <summary>Places the car at a marker of the map line, as driving there would.</summary>
+    public static string DriveTo(GameHost host, string marker)
+    {
+        Match at = Regex.Match(host.Screen(), Regex.Escape(marker) + @" \((-?\d+), (-?\d+)\)");
+        Assert.True(at.Success, marker + "\n" + host.Screen());
+        return Do(host, "place " + at.Groups[1] + " " + at.Groups[2], "tick 10");
+    }
+
+    public static float Number(string screen, string pattern)
+    {
+        return float.Parse(Regex.Match(screen, pattern).Groups[1].Value, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// Plays the treatment as a player reading the dial: taps each spot's colour while the pointer
+    /// is over it, until the mini-game closes. Returns the screens, one a command.
+    /// </summary>
+    public static string Treat(GameHost host)
+    {
+        string screen = Until(host, "pointer"), all = "";
+        int next = 0;
+        while (screen.Contains("[MedicalPanel]"))
+        {
+            Match dial = Regex.Match(screen, @"pointer (-?\d+)\.\.(-?\d+)(.*)");
+            if (dial.Success)
+            {
+                int left = int.Parse(dial.Groups[1].Value), right = int.Parse(dial.Groups[2].Value);
+                MatchCollection spots = Regex.Matches(dial.Groups[3].Value, @"(\w+) (\d+)\.\.(\d+)");
+                if (left < 0) next = 0;
+                while (next < spots.Count && left > int.Parse(spots[next].Groups[3].Value)) next++;
+                if (next < spots.Count && right > int.Parse(spots[next].Groups[2].Value))
+                {
+                    string button = "MedicalPanel/Btn" + spots[next++].Groups[1];
+                    all += Do(host, "down " + button, "up " + button);
+                }
+            }
+            all += screen = host.Run("tick 1");
+        }
+        return all;
     }
 }

@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>The tutorial a new driver is led through, and the game steps that move it on.</summary>
 public class GuideTests
@@ -26,32 +27,6 @@ public class GuideTests
             Assert.False(screen.StartsWith("no such object") || screen.StartsWith("not reached"), path + "\n" + screen);
         }
         return offered;
-    }
-
-    /// <summary>Places the car at a marker of the map line, as driving there would.</summary>
-    static void DriveTo(GameHost host, string marker)
-    {
-        Match at = Regex.Match(host.Screen(), marker + @" \((-?\d+), (-?\d+)\)");
-        Assert.True(at.Success, marker + "\n" + host.Screen());
-        host.Run("place " + at.Groups[1] + " " + at.Groups[2]);
-    }
-
-    /// <summary>Plays the treatment: taps the colour of the spot under the pointer until the dial closes.</summary>
-    static void Treat(GameHost host)
-    {
-        string screen = host.Screen();
-        for (int i = 0; i < 300 && !screen.Contains("pointer"); i++) screen = host.Run("tick 1");
-        for (int i = 0; i < 3000 && screen.Contains("[MedicalPanel]"); i++)
-        {
-            Match dial = Regex.Match(screen, @"pointer (-?\d+)\.\.(-?\d+)(.*)");
-            int mid = dial.Success ? (int.Parse(dial.Groups[1].Value) + int.Parse(dial.Groups[2].Value)) / 2 : -999;
-            foreach (Match spot in Regex.Matches(dial.Groups[3].Value, @"(\w+) (\d+)\.\.(\d+)"))
-            {
-                if (int.Parse(spot.Groups[2].Value) <= mid && mid <= int.Parse(spot.Groups[3].Value)) host.Run("click MedicalPanel/Btn" + spot.Groups[1]);
-            }
-            screen = host.Run("tick 1");
-        }
-        Assert.DoesNotContain("[MedicalPanel]", screen);
     }
 
     /// <summary>Starts the game with the tutorial done, sets the guide waiting as at the end of a stage, and starts task 1-1.</summary>

@@ -2,6 +2,7 @@ using System;
 using CitySimulation;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The main menu opened from the driving screen: tasks, garage, settings, shop and rewards.
@@ -28,18 +29,6 @@ public class MainMenuTests
         GameHost host = Drive(money);
         Tap(host, "ControlDialog/BtnMenu");
         return host;
-    }
-
-    /// <summary>Runs the commands and returns the last screen; each must reach its object.</summary>
-    static string Do(GameHost host, params string[] commands)
-    {
-        string screen = null;
-        foreach (string command in commands)
-        {
-            screen = host.Run(command);
-            Assert.False(screen.StartsWith("no such object") || screen.StartsWith("not reached"), command + "\n" + screen);
-        }
-        return screen;
     }
 
     /// <summary>Taps each object in turn and lets its animations run.</summary>
