@@ -77,7 +77,6 @@ namespace UnityEngine
             }
             return s._clip;
         }
-        public void AddClip(AnimationClip c, string newName) => _states[newName] = new AnimationState { name = newName, _clip = c };
 
         public bool isPlaying => _states.Values.Any(s => s._playing);
         public bool IsPlaying(string name) => _states.TryGetValue(name, out var s) && s._playing;

@@ -48,8 +48,6 @@ namespace UnityEngine.EventSystems
             get => _systems.LastOrDefault(e => e && e.isActiveAndEnabled);
             set { if (value != null) { _systems.Remove(value); _systems.Add(value); } }
         }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
         protected override void OnEnable() { _systems.Remove(this); _systems.Add(this); }
         protected override void OnDestroy() { _systems.Remove(this); }
     }

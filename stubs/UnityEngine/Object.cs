@@ -36,7 +36,6 @@ namespace UnityEngine
             if (t <= 0) { Destroy(obj); return; }
             Engine.DestroyLater(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Engine.Destroy(obj, true);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -181,7 +180,6 @@ namespace UnityEngine
                 if (go && go.activeInHierarchy && (go.name == name || go._transform.Path().EndsWith("/" + name.TrimStart('/')))) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => Engine.AllObjects.FirstOrDefault(g => g && g.activeInHierarchy && g.tag == tag);
     }
 
     public class Component : Object

@@ -32,7 +32,6 @@ namespace UnityEngine
             AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
         }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += Delta(torque, mode, mass); }
-        public void MovePosition(Vector3 p) => transform.position = p;
 
         // no gravity and no ground in the stand-in: a free body keeps its velocity (less drag)
         internal void Move(float dt)

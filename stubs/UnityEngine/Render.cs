@@ -20,11 +20,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public float orthographicSize { get; set; } = 5;
         public bool orthographic { get; set; }
-        public float fieldOfView { get; set; } = 60;
         public float depth { get; set; }
         public Color backgroundColor { get; set; }
-        public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
-        public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public int RenderCount { get; private set; }
         public void Render() { RenderCount++; if (targetTexture != null) targetTexture._color = backgroundColor; }
     }
@@ -181,7 +178,6 @@ namespace UnityEngine
     {
         float _playedAt = -1;
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool mute { get; set; }

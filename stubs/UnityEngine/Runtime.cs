@@ -14,11 +14,9 @@ namespace UnityEngine
         static float _timeScale = 1;
         public static float timeScale { get => _timeScale; set => _timeScale = value; }
         public static float deltaTime => Step * _timeScale;
-        public static float unscaledDeltaTime => Step;
         public static float fixedDeltaTime { get; set; } = Step;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         internal static void Advance() { time += deltaTime; unscaledTime += Step; frameCount++; }
         internal static void ResetTime() { time = 0; unscaledTime = 0; frameCount = 0; _timeScale = 1; fixedDeltaTime = Step; }
@@ -33,16 +31,13 @@ namespace UnityEngine
         static TextWriter _out;
         static void Write(LogType type, object message) => Out.WriteLine(type == LogType.Log ? Convert.ToString(message, CultureInfo.InvariantCulture) : type + ": " + message);
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogException(Exception e) => Write(LogType.Exception, e);
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
@@ -64,10 +59,6 @@ namespace UnityEngine
         }
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool IsQuitRequested { get; private set; }
-        public static void Quit() { IsQuitRequested = true; }
         public static SystemLanguage systemLanguage
         {
             get
@@ -142,9 +133,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) { Load(); return _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) { Load(); return _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { Load(); return _values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Load(); if (_values.Remove(key)) Save(); }
-        public static void DeleteAll() { Load(); _values.Clear(); Save(); }
     }
 
     public static class Screen
@@ -154,13 +142,10 @@ namespace UnityEngine
         public static float dpi => 160;
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
     /// <summary>No device input: the host drives the game through the UI (Engine.Click etc.).</summary>
     public static class Input
     {
         public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
-        public static int touchCount => 0;
-        public static bool GetKeyDown(KeyCode key) => false;
     }
 
     public struct LayerMask
