@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GameHost
 {
-    /// <summary>Frames run after each command, so that what it started can settle.</summary>
+    /// <summary>Frames run after each command but tick, so that what it started can settle.</summary>
     public const int SETTLE_FRAMES = 3;
 
     /// <summary>Whether the city (scene 2) has been built: the car exists only there.</summary>
@@ -23,7 +23,7 @@ public class GameHost
         Engine.LoadSceneHandler = BuildScene;
     }
 
-    /// <summary>Builds scene 0 (the object holding FirstIn) and runs frames until the city is up.</summary>
+    /// <summary>Builds scene 0 (the object holding FirstIn) and runs two seconds of frames, in which it loads the city.</summary>
     public void Start()
     {
         BuildScene(0);
@@ -47,7 +47,7 @@ public class GameHost
             _inCity = true;
             city.SetActive(true);
         }
-        Console.WriteLine("scene " + index + " loaded");
+        Debug.Log("scene " + index + " loaded");
     }
 
     public void Tick(int frames)
@@ -100,7 +100,10 @@ public class GameHost
                 result = "unknown command: " + words[0];
                 break;
         }
-        Tick(SETTLE_FRAMES);
+        if (words[0] != "tick")
+        {
+            Tick(SETTLE_FRAMES);
+        }
         return (result != null ? result + "\n" : "") + Screen();
     }
 
@@ -138,11 +141,6 @@ public class GameHost
     {
         EVP.VehicleController car = CitySimulation.VehicleManager.Instance.CurVehicleController;
         car.StopVehicle();
-        Rigidbody body = car.GetComponent<Rigidbody>();
-        if (body != null)
-        {
-            body.velocity = Vector3.zero;
-        }
         car.transform.position = new Vector3(x, car.transform.position.y, z);
     }
 

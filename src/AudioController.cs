@@ -5,39 +5,39 @@ using UnityEngine;
 /// </summary>
 public class AudioController : MonoBehaviour
 {
-    public AudioSource VehicleSound;
+    private AudioSource _vehicleSound;
 
-    public AudioSource AlarmSound;
+    private AudioSource _alarmSound;
 
     private void Awake()
     {
-        VehicleSound = transform.Find("VehicleSound").GetComponent<AudioSource>();
-        AlarmSound = transform.Find("AlarmSound").GetComponent<AudioSource>();
+        _vehicleSound = transform.Find("VehicleSound").GetComponent<AudioSource>();
+        _alarmSound = transform.Find("AlarmSound").GetComponent<AudioSource>();
     }
 
     public void PlayVehicleSound()
     {
         if (PlayerPrefsTools.SoundSwitchIsOn)
         {
-            VehicleSound.Play();
+            _vehicleSound.Play();
         }
     }
 
     public void StopVehicleSound()
     {
-        VehicleSound.Stop();
+        _vehicleSound.Stop();
     }
 
     public void PlayAlarmSound()
     {
         if (PlayerPrefsTools.SoundSwitchIsOn)
         {
-            AlarmSound.Play();
+            _alarmSound.Play();
         }
     }
 
     public void StopAlarmSound()
     {
-        AlarmSound.Stop();
+        _alarmSound.Stop();
     }
 }

@@ -28,11 +28,6 @@ public class BaseSubDialog
     /// </summary>
     public event DialogShowOrHideEventHandle OnShowOrHideEvent;
 
-    public GameObject PanelGo
-    {
-        get { return _panelGo; }
-    }
-
     public Transform PanelTran
     {
         get { return _panelTran; }

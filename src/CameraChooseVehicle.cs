@@ -33,11 +33,6 @@ public class CameraChooseVehicle : MonoBehaviour, ICamera
 
     #region Camera
 
-    public Camera Camera
-    {
-        get { return _camera; }
-    }
-
     public void OpenRender()
     {
         _camera.enabled = true;

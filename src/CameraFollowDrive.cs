@@ -72,11 +72,6 @@ public class CameraFollowDrive : MonoBehaviour, ICamera
 
     #region Camera
 
-    public Camera Camera
-    {
-        get { return _camera; }
-    }
-
     public void OpenRender()
     {
         _camera.enabled = true;

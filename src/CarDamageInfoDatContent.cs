@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A vehicle's dented body: the vertices of each of its damageable meshes, as saved and reloaded.
+/// A vehicle's dented body: the vertices of each of its damageable meshes, as recorded and restored.
 /// </summary>
 public class CarDamageInfoDatContent
 {

@@ -4,9 +4,9 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The player's saved progress: money, tasks, vehicles and the control mode, all kept in
-/// PlayerPrefs. A task is saved under "TaskInfo&lt;id&gt;" and a vehicle under "VehicleInfo&lt;id&gt;"
-/// as one '|'-separated record.
+/// The player's saved progress: money, tasks, vehicles and the control mode, kept in
+/// PlayerPrefs (a car's dents only for the current run). A task is saved under
+/// "TaskInfo&lt;id&gt;" and a vehicle under "VehicleInfo&lt;id&gt;" as one '|'-separated record.
 /// </summary>
 public class SaveDataManager : BaseSinglton<SaveDataManager>
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 车辆预制体根节点上的数据组件：记录车辆Id，并汇总车上的控制器、变速箱、灯光、特效、皮肤、声音和撞击组件
+/// 车辆预制体根节点上的数据组件：记录车辆Id，并汇总车上的控制器、变速箱、灯光、特效、声音和撞击组件
 /// </summary>
 public class VehicleData : MonoBehaviour
 {
@@ -29,7 +29,6 @@ public class VehicleData : MonoBehaviour
     public VehicleImpact VehicleImpact;
     public VehicleLight VehicleLight;
     public VehicleEffect VehicleEffect;
-    public VehicleSkin VehicleSkin;
     public AudioController AudioController;
 
     /// <summary>
@@ -45,7 +44,6 @@ public class VehicleData : MonoBehaviour
         GearBox = GetComponent<GearBox>();
         VehicleLight = GetComponent<VehicleLight>();
         VehicleEffect = GetComponent<VehicleEffect>();
-        VehicleSkin = GetComponent<VehicleSkin>();
         AudioController = GetComponent<AudioController>();
         VehicleTaskCollider = transform.Find("TaskCollider").GetComponent<Collider>();
         VehicleImpact = VehicleImpact.BuildBind(gameObject);
@@ -57,7 +55,6 @@ public class VehicleData : MonoBehaviour
         VehicleLight.AlarmLightRed = transform.Find("SignalLight/A").gameObject;
         VehicleEffect.TailGasPos = transform.Find("TailGasPos");
         VehicleEffect.BrokenEffectPos = transform.Find("BrokenEffectPos");
-        VehicleSkin.VehicleMeshRenderer = transform.Find("VehicleMesh/Body").GetComponent<MeshRenderer>();
     }
 
     /// <summary>

@@ -15,6 +15,9 @@ namespace EVP
         private const int BRAKE_WHEEL_COUNT = 4;
         private const float ROLLING_DECELERATION = 0.3f;
         private const float GRAVITY = 9.81f;
+        private const float MAX_SPEED_FORWARD = 27.78f;
+        private const float MAX_SPEED_REVERSE = 12f;
+        private const float MAX_STEER_ANGLE = 35f;
         /// <summary>
         /// Share of the drive force a broken-down car keeps.
         /// </summary>
@@ -25,12 +28,10 @@ namespace EVP
         public float handbrakeInput; // 0..1
         public float steerInput;     // -1..1
 
-        public float maxSpeedForward = 27.78f;
-        public float maxSpeedReverse = 12f;
-        public float maxSteerAngle = 35f;
         public float maxDriveForce = 2000f;
         public float forceCurveShape = 0.5f;
         public float maxBrakeForce = 3000f;
+        // set from the game's vehicle config; the plain car has no wheel slip nor body roll to use them
         public float brakeForceToMaxSlip = 1000f;
         public float tireFriction = 1f;
         public float antiRoll = 0.2f;
@@ -62,7 +63,7 @@ namespace EVP
 
             // Each drive wheel pushes with maxDriveForce; the force fades to nothing at the top speed of
             // the driven direction, later the larger forceCurveShape is.
-            float limit = throttleInput >= 0f ? maxSpeedForward : -maxSpeedReverse;
+            float limit = throttleInput >= 0f ? MAX_SPEED_FORWARD : -MAX_SPEED_REVERSE;
             float fade = Mathf.Pow(Mathf.Clamp01(v / limit), 4f * forceCurveShape);
             v += throttleInput * maxDriveForce * DRIVE_WHEEL_COUNT * (1f - fade) / mass * dt;
 
@@ -71,7 +72,7 @@ namespace EVP
             float stop = (Mathf.Max(brakeInput, handbrakeInput) * maxBrakeForce * BRAKE_WHEEL_COUNT / mass + ROLLING_DECELERATION) * dt;
             v = Mathf.Abs(v) <= stop ? 0f : v - Mathf.Sign(v) * stop;
 
-            float yawRate = v * Mathf.Tan(steerInput * maxSteerAngle * Mathf.Deg2Rad) / WHEEL_BASE;
+            float yawRate = v * Mathf.Tan(steerInput * MAX_STEER_ANGLE * Mathf.Deg2Rad) / WHEEL_BASE;
             float maxYawRate = tireFriction * GRAVITY / Mathf.Max(Mathf.Abs(v), 1f);
             yawRate = Mathf.Clamp(yawRate, -maxYawRate, maxYawRate);
             transform.rotation = Quaternion.Euler(0f, yawRate * Mathf.Rad2Deg * dt, 0f) * transform.rotation;

@@ -30,9 +30,9 @@ namespace UnityEngine
             if (_pendingScene >= 0) { int s = _pendingScene; _pendingScene = -1; DoLoadScene(s); }
             foreach (var mb in Behaviours())
                 if (!mb._started && mb._awoken && mb.isActiveAndEnabled) { mb._started = true; Send(mb, "Start"); }
-            // as in Unity, no fixed step runs while the game is paused (timeScale 0)
+            // as in Unity, no fixed step (nor the physics step with it) runs while the game is paused (timeScale 0)
             if (Time.timeScale > 0) foreach (var mb in Behaviours()) if (mb._started && mb.isActiveAndEnabled) Send(mb, "FixedUpdate");
-            Physics.Step();
+            if (Time.timeScale > 0) Physics.Step();
             foreach (var mb in Behaviours()) if (mb._started && mb.isActiveAndEnabled) Send(mb, "Update");
             foreach (var a in Components<Animation>()) if (a.isActiveAndEnabled) a.Step(Time.deltaTime);
             foreach (var mb in Behaviours()) if (mb._started && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
@@ -56,7 +56,7 @@ namespace UnityEngine
             AllObjects.Clear(); _destroyQueue.Clear(); _destroyLater.Clear(); Physics.ResetState(); Errors.Clear();
             _pendingScene = -1; LoadingAsset = false;
             Time.ResetTime(); Random.InitState(12345);
-            PlayerPrefs.Reload(); Resources.ClearCache(); EventSystem.ResetState(); AndroidJavaObject.Calls.Clear();
+            PlayerPrefs.Reload(); Resources.ClearCache(); AndroidJavaObject.Calls.Clear();
             RenderTexture.active = null; SceneManagement.SceneManager._active = 0;
         }
         #endregion
@@ -180,27 +180,15 @@ namespace UnityEngine
         #endregion
 
         #region instantiate
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool setPose = false, Vector3 pos = default, Quaternion rot = default)
+        internal static Object Clone(Object original, Transform parent)
         {
-            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                var copy = (Object)original.CloneRaw();
-                copy._destroyed = false; copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            if (!(original is GameObject src)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>();
             var pairs = new List<(Component, Component)>();
             var root = CloneTree(src, map, pairs);
             foreach (var (a, b) in pairs) CopyFields(a, b, map);
             root.name = src.name + "(Clone)";
-            if (parent != null)
-            {
-                root.transform._parent = parent; parent._children.Add(root.transform);
-                if (worldStays) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; }
-            }
-            if (setPose) { root.transform.position = pos; root.transform.rotation = rot; }
+            if (parent != null) { root.transform._parent = parent; parent._children.Add(root.transform); }
             foreach (var go in Subtree(root, true).ToList())
                 if (go.activeInHierarchy)
                     foreach (var c in go._components.ToArray()) if (!c._destroyed) ComponentAdded(c);
@@ -261,7 +249,7 @@ namespace UnityEngine
             }
             var type = v.GetType();
             if (type.IsValueType) return true;
-            if (type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null && !type.Namespace?.StartsWith("System") == true)
+            if (type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null && type.Namespace?.StartsWith("System") != true)
             {
                 var n = Activator.CreateInstance(type);
                 CopyFields(v, n, map);
@@ -275,7 +263,7 @@ namespace UnityEngine
         public static bool Click(GameObject go)
         {
             if (!Reaches(go)) return false;
-            var data = new PointerEventData(EventSystem.current) { pointerPress = go };
+            var data = new PointerEventData();
             foreach (var h in Handlers<IPointerDownHandler>(go)) Guard(() => h.OnPointerDown(data));
             foreach (var h in Handlers<IPointerUpHandler>(go)) Guard(() => h.OnPointerUp(data));
             foreach (var h in Handlers<IPointerClickHandler>(go)) Guard(() => h.OnPointerClick(data));
@@ -284,13 +272,13 @@ namespace UnityEngine
         public static bool PointerDown(GameObject go)
         {
             if (!Reaches(go)) return false;
-            foreach (var h in Handlers<IPointerDownHandler>(go)) Guard(() => h.OnPointerDown(new PointerEventData(EventSystem.current) { pointerPress = go }));
+            foreach (var h in Handlers<IPointerDownHandler>(go)) Guard(() => h.OnPointerDown(new PointerEventData()));
             return true;
         }
         public static bool PointerUp(GameObject go)
         {
             if (!Reaches(go)) return false;
-            foreach (var h in Handlers<IPointerUpHandler>(go)) Guard(() => h.OnPointerUp(new PointerEventData(EventSystem.current) { pointerPress = go }));
+            foreach (var h in Handlers<IPointerUpHandler>(go)) Guard(() => h.OnPointerUp(new PointerEventData()));
             return true;
         }
         // like Unity's event system: an exception in a handler is logged and the game goes on

@@ -1,53 +1,23 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (pointer handlers, EventSystem) and SceneManagement.
-using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    // the game's handlers only receive it: the stand-in's pointer carries nothing
+    public class PointerEventData { }
 
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
-    }
-
-
-    public class EventSystem : UIBehaviour
-    {
-        static readonly List<EventSystem> _systems = new List<EventSystem>();
-        internal static void ResetState() => _systems.Clear();
-
-        /// <summary>The last enabled EventSystem (enabled component on an active object).</summary>
-        public static EventSystem current
-        {
-            get => _systems.LastOrDefault(e => e && e.isActiveAndEnabled);
-            set { if (value != null) { _systems.Remove(value); _systems.Add(value); } }
-        }
-        protected override void OnEnable() { _systems.Remove(this); _systems.Add(this); }
-        protected override void OnDestroy() { _systems.Remove(this); }
-    }
+    // taps reach the UI only while an EventSystem is enabled (Engine.Click)
+    public class EventSystem : UIBehaviour { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -55,7 +25,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name => "Scene" + buildIndex;
     }
 
     public static class SceneManager

@@ -5,21 +5,15 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
-    {
-        public abstract int ListenerCount { get; }
-        public abstract void RemoveAllListeners();
-    }
+    // what Instantiate gives a clone fresh (listeners added in code are not serialized)
+    public abstract class UnityEventBase { }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> _calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => _calls.Add(call);
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
-        public override void RemoveAllListeners() => _calls.Clear();
-        public override int ListenerCount => _calls.Count;
+        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke() { foreach (var c in _calls.ToArray()) c(); }
     }
 
@@ -27,9 +21,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _calls.Remove(call);
-        public override void RemoveAllListeners() => _calls.Clear();
-        public override int ListenerCount => _calls.Count;
         public void Invoke(T0 arg0) { foreach (var c in _calls.ToArray()) c(arg0); }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -42,31 +41,20 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject._keep = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Engine.Clone(original, parent, false, true, position, rotation);
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var list = new List<Object>();
+            var list = new List<T>();
             foreach (var go in Engine.AllObjects.ToArray())
             {
                 if (!go || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) list.Add(go);
                 foreach (var c in go._components)
-                    if (type.IsInstanceOfType(c) && !c._destroyed && (!(c is Behaviour b) || b.enabled)) list.Add(c);
+                    if (c is T t && !c._destroyed && (!(c is Behaviour b) || b.enabled)) list.Add(t);
             }
             return list.ToArray();
         }
-
-        internal object CloneRaw() => MemberwiseClone();
     }
 
     public sealed class GameObject : Object
@@ -75,18 +63,7 @@ namespace UnityEngine
         internal bool _activeSelf = true, _inScene, _keep;
         Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, Type.EmptyTypes) { }
-        public GameObject(string name, params Type[] components)
-        {
-            this.name = name;
-            _inScene = !Engine.LoadingAsset;
-            _transform = new Transform();
-            _transform._go = this;
-            _components.Add(_transform);
-            if (_inScene) Engine.AllObjects.Add(this);
-            foreach (var t in components) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, !Engine.LoadingAsset, false) { }
         internal GameObject(string name, bool inScene, bool rect)
         {
             this.name = name; _inScene = inScene;
@@ -102,7 +79,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (_transform._parent == null || _transform._parent._go.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -130,9 +106,6 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) { UseRectTransform(); return _transform; }
             if (type == typeof(Transform)) return _transform;
             if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(Canvas) || type == typeof(CanvasGroup)) UseRectTransform();
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(type, true);
             c._go = this;
             _components.Add(c);
@@ -146,15 +119,8 @@ namespace UnityEngine
             foreach (var c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in _components) if (!c._destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public T[] GetComponents<T>() => _components.Where(c => !c._destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type t) => GetComponentsInChildren(t, false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -174,12 +140,6 @@ namespace UnityEngine
             for (var t = _transform; t != null; t = t._parent) { var c = t._go.GetComponent<T>(); if (c != null) return c; }
             return default;
         }
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Engine.AllObjects.ToArray())
-                if (go && go.activeInHierarchy && (go.name == name || go._transform.Path().EndsWith("/" + name.TrimStart('/')))) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -190,17 +150,11 @@ namespace UnityEngine
         internal override string GetName() => _go != null ? _go.name : base.GetName();
         internal override void SetName(string n) { if (_go != null) _go.name = n; else base.SetName(n); }
         public string tag { get => _go.tag; set => _go.tag = value; }
-        public bool CompareTag(string t) => _go.tag == t;
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(Type type) => _go.GetComponent(type);
-        public Component GetComponent(string type) => _go.GetComponent(type);
-        public T[] GetComponents<T>() => _go.GetComponents<T>();
         public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => _go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type t) => _go.GetComponentInChildren(t);
         public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -224,20 +178,8 @@ namespace UnityEngine
         internal bool _awoken, _started, _onEnabled;
     }
 
-    // ---- attributes (no effect in the stand-in) ----
+    // ---- attributes ----
     public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } public ContextMenu(string itemName, bool isValidateFunction) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type t) { m_Type0 = t; }
-        public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
-        public RequireComponent(Type t, Type t2, Type t3) { m_Type0 = t; m_Type1 = t2; m_Type2 = t3; }
-    }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 }

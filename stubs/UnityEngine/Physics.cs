@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Impulse = 1 }
 
     public class Rigidbody : Component
     {
@@ -15,33 +15,25 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public Vector3 centerOfMass { get; set; }
-        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        internal Vector3 _angularVelocity;
 
-        static Vector3 Delta(Vector3 f, ForceMode mode, float mass) =>
-            mode == ForceMode.Force ? f * Time.fixedDeltaTime / mass : mode == ForceMode.Acceleration ? f * Time.fixedDeltaTime
-            : mode == ForceMode.Impulse ? f / mass : f;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) { velocity += Delta(force, mode, mass); } }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
+        // an impulse (the only mode the game uses) at a point: the body's momentum and spin change at once
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
             if (isKinematic) return;
-            AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
+            velocity += force / mass;
+            _angularVelocity += Vector3.Cross(position - transform.position, force) / mass;
         }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += Delta(torque, mode, mass); }
 
         // no gravity and no ground in the stand-in: a free body keeps its velocity (less drag)
         internal void Move(float dt)
         {
             if (isKinematic) return;
             if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
-            if (angularDrag > 0) angularVelocity *= Math.Max(0, 1 - angularDrag * dt);
+            if (angularDrag > 0) _angularVelocity *= Math.Max(0, 1 - angularDrag * dt);
             transform.position += velocity * dt;
-            float w = angularVelocity.magnitude;
-            if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
+            float w = _angularVelocity.magnitude;
+            if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, _angularVelocity / w) * transform.rotation;
         }
     }
 
@@ -52,7 +44,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
         internal virtual bool IsSphere => false;
     }
 
@@ -96,19 +87,14 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
     {
-        public Vector3 relativeVelocity { get; internal set; }
         public Vector3 impulse { get; internal set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public GameObject gameObject => transform.gameObject;
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
     }
 
@@ -150,24 +136,22 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool started = !_touching.ContainsKey(key);
                     _touching[key] = trigger;
-                    if (!Live(a) || !Live(b)) continue;
-                    if (trigger) { TriggerMsg(started ? "OnTriggerEnter" : "OnTriggerStay", a, b); continue; }
+                    // only the messages the game handles: no Stay messages, no OnCollisionExit
+                    if (!started || !Live(a) || !Live(b)) continue;
+                    if (trigger) { TriggerMsg("OnTriggerEnter", a, b); continue; }
                     if ((ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    string msg = started ? "OnCollisionEnter" : "OnCollisionStay";
-                    Send(a, msg, Hit(a, b, ra, rb)); Send(b, msg, Hit(b, a, rb, ra));
+                    Send(a, "OnCollisionEnter", Hit(a, b, ra, rb)); Send(b, "OnCollisionEnter", Hit(b, a, rb, ra));
                 }
             foreach (var kv in _touching.ToList())
             {
                 if (now.Contains(kv.Key)) continue;
                 _touching.Remove(kv.Key);
                 var (a, b) = kv.Key;
-                if (!Live(a) || !Live(b)) continue;
-                if (kv.Value) TriggerMsg("OnTriggerExit", a, b);
-                else { Send(a, "OnCollisionExit", Hit(a, b, a.attachedRigidbody, b.attachedRigidbody)); Send(b, "OnCollisionExit", Hit(b, a, b.attachedRigidbody, a.attachedRigidbody)); }
+                if (kv.Value && Live(a) && Live(b)) TriggerMsg("OnTriggerExit", a, b);
             }
         }
         static void TriggerMsg(string msg, Collider a, Collider b) { Send(a, msg, b); Send(b, msg, a); }
-        // the collision as the receiver (self) sees it: relative velocity, the impulse it took, one contact point
+        // the collision as the receiver (self) sees it: the impulse it took, one contact point
         static Collision Hit(Collider self, Collider other, Rigidbody rs, Rigidbody ro)
         {
             Vector3 vs = rs != null ? rs.velocity : Vector3.zero, vo = ro != null ? ro.velocity : Vector3.zero;
@@ -176,13 +160,11 @@ namespace UnityEngine
             float reduced = float.IsInfinity(ms) ? (float.IsInfinity(mo) ? 0 : mo) : float.IsInfinity(mo) ? ms : ms * mo / (ms + mo);
             Bounds bs = self.bounds, bo = other.bounds;
             Vector3 lo = Vector3.Max(bs.min, bo.min), hi = Vector3.Min(bs.max, bo.max);
-            Vector3 n = (bs.center - bo.center).normalized;
             return new Collision
             {
                 collider = other,
-                relativeVelocity = vs - vo,
                 impulse = (vo - vs) * reduced,
-                contacts = new[] { new ContactPoint { point = (lo + hi) / 2, normal = n, thisCollider = self, otherCollider = other } },
+                contacts = new[] { new ContactPoint { point = (lo + hi) / 2 } },
             };
         }
         // to the collider's own object and, if elsewhere, its rigidbody's object

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -17,31 +16,24 @@ namespace UnityEngine
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
-            if (typeof(Component).IsAssignableFrom(systemTypeInstance)) return (Load(path, typeof(GameObject)) as GameObject)?.GetComponent(systemTypeInstance);
-            bool view = systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject);
-            var key = (path, view ? typeof(GameObject) : systemTypeInstance);
+            var key = (path, systemTypeInstance);
             if (_cache.TryGetValue(key, out var hit) && hit) return hit;
-            if (view && systemTypeInstance == typeof(Object) && _cache.TryGetValue((path, typeof(TextAsset)), out hit)) return hit;
             Object o = LoadUncached(path, systemTypeInstance);
-            if (o != null) { o.name = o is GameObject || o is TextAsset ? Path.GetFileName(path) : path; _cache[o is TextAsset ? (path, typeof(TextAsset)) : key] = o; }
+            if (o != null) { o.name = o is GameObject || o is TextAsset ? Path.GetFileName(path) : path; _cache[key] = o; }
             return o;
         }
         static Object LoadUncached(string path, Type type)
         {
             string file = Path.Combine(Root, path);
-            if ((type == typeof(Object) || type == typeof(GameObject)) && File.Exists(file + ".prefab")) return LoadView(file + ".prefab");
-            if ((type == typeof(Object) || type == typeof(TextAsset)) && File.Exists(file + ".txt"))
-                return new TextAsset(File.ReadAllBytes(file + ".txt"));
+            if (type == typeof(GameObject)) return File.Exists(file + ".prefab") ? LoadView(file + ".prefab") : null;
+            if (type == typeof(TextAsset)) return File.Exists(file + ".txt") ? new TextAsset(File.ReadAllBytes(file + ".txt")) : null;
             // art is not here: a blank placeholder whenever asked
             if (type == typeof(Sprite)) return new Sprite();
-            if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
+            if (type == typeof(Texture)) return new Texture2D(2, 2);
             if (type == typeof(AudioClip)) return new AudioClip();
-            if (type == typeof(Material)) return new Material((Shader)null);
-            if (type == typeof(Mesh)) return new Mesh();
             return null;
         }
 
@@ -62,17 +54,16 @@ namespace UnityEngine
                     n++;
                     var line = raw.Trim();
                     if (line.Length == 0 || line.StartsWith("#")) continue;
-                    var words = Regex.Matches(line, "[^\\s\"=]+=\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value).ToList();
+                    var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                     var go = words[0] == "." ? root : Child(root, words[0]);
                     object target = go;
-                    for (int i = 1; i < words.Count; i++)
+                    for (int i = 1; i < words.Length; i++)
                     {
                         string w = words[i];
                         int eq = w.IndexOf('=');
                         if (eq > 0)
                         {
                             string k = w.Substring(0, eq), v = w.Substring(eq + 1);
-                            if (v.Length >= 2 && v[0] == '"' && v[v.Length - 1] == '"') v = v.Substring(1, v.Length - 2);
                             if (target is GameObject g && k == "active") g._activeSelf = bool.Parse(v);
                             else if (v.StartsWith("@")) { object t0 = target; int n0 = n; refs.Add(() => SetMember(t0, k, v.Substring(1), file, n0, root)); }
                             else SetMember(target, k, v, file, n);
@@ -145,17 +136,13 @@ namespace UnityEngine
         static object Parse(string v, Type t)
         {
             var inv = CultureInfo.InvariantCulture;
-            float[] F() => v.Split('|').Select(x => float.Parse(x, inv)).ToArray();
             if (t == typeof(string)) return v;
             if (t == typeof(int)) return int.Parse(v, inv);
             if (t == typeof(float)) return float.Parse(v, inv);
             if (t == typeof(bool)) return bool.Parse(v);
             if (t.IsEnum) return Enum.Parse(t, v);
-            if (t == typeof(Vector3)) { var a = F(); return new Vector3(a[0], a[1], a.Length > 2 ? a[2] : 0); }
-            if (t == typeof(Vector2)) { var a = F(); return new Vector2(a[0], a[1]); }
-            if (t == typeof(Color)) { var a = F(); return new Color(a[0], a[1], a[2], a.Length > 3 ? a[3] : 1); }
-            if (t == typeof(Quaternion)) { var a = F(); return Quaternion.Euler(a[0], a[1], a[2]); }
-            return Convert.ChangeType(v, t, inv);
+            var a = v.Split('|').Select(x => float.Parse(x, inv)).ToArray(); // Vector3 as x|y|z
+            return new Vector3(a[0], a[1], a[2]);
         }
         #endregion
     }

@@ -16,26 +16,19 @@ namespace UnityEngine
         public static float deltaTime => Step * _timeScale;
         public static float fixedDeltaTime { get; set; } = Step;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
-        internal static void Advance() { time += deltaTime; unscaledTime += Step; frameCount++; }
-        internal static void ResetTime() { time = 0; unscaledTime = 0; frameCount = 0; _timeScale = 1; fixedDeltaTime = Step; }
+        internal static void Advance() { time += deltaTime; }
+        internal static void ResetTime() { time = 0; _timeScale = 1; fixedDeltaTime = Step; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public static class Debug
     {
-        /// <summary>Where log lines go (standard error by default; stdout is the host's screen).</summary>
-        public static TextWriter Out { get => _out ?? Console.Error; set => _out = value; }
-        static TextWriter _out;
-        static void Write(LogType type, object message) => Out.WriteLine(type == LogType.Log ? Convert.ToString(message, CultureInfo.InvariantCulture) : type + ": " + message);
+        // log lines go to standard error (standard output is the host's screen)
+        static void Write(LogType type, object message) => Console.Error.WriteLine(type == LogType.Log ? Convert.ToString(message, CultureInfo.InvariantCulture) : type + ": " + message);
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogException(Exception e) => Write(LogType.Exception, e);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
     }
 
     public enum SystemLanguage
@@ -137,24 +130,20 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
+        public static int width => 1280;
+        public static int height => 720;
         public static float dpi => 160;
     }
 
     /// <summary>No device input: the host drives the game through the UI (Engine.Click etc.).</summary>
     public static class Input
     {
-        public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
+        public static Vector3 acceleration => new Vector3(0, 0, -1);
     }
 
     public struct LayerMask
     {
         static readonly List<string> _names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        int _mask;
-        public int value { get => _mask; set => _mask = value; }
-        public static implicit operator int(LayerMask m) => m._mask;
-        public static implicit operator LayerMask(int i) => new LayerMask { _mask = i };
         // layers are made up on first ask (the project's layer names live in its settings, not here)
         public static int NameToLayer(string layerName)
         {
@@ -177,28 +166,16 @@ namespace UnityEngine
     }
 
     /// <summary>The Android bridge: records each native call and logs it as "native: Class.Method(args)".</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static readonly List<string> Calls = new List<string>();
-        protected string _className;
+        readonly string _className;
         public AndroidJavaObject(string className, params object[] args) { _className = className; }
-        internal AndroidJavaObject(string className, bool quiet) { _className = className; }
-        protected void Record(string method, object[] args)
+        public void CallStatic(string methodName, params object[] args)
         {
-            string line = _className + "." + method + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a is string s ? "\"" + s + "\"" : Convert.ToString(a, CultureInfo.InvariantCulture))) + ")";
+            string line = _className + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a is string s ? "\"" + s + "\"" : Convert.ToString(a, CultureInfo.InvariantCulture))) + ")";
             Calls.Add(line);
             Debug.Log("native: " + line);
         }
-        public void Call(string methodName, params object[] args) => Record(methodName, args);
-        public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return default; }
-        public void CallStatic(string methodName, params object[] args) => Record(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return default; }
-        public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(_className + "." + fieldName, true) : default;
-        public void Dispose() { }
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className) : base(className, true) { }
     }
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
             }
             return t;
         }
-        internal string Path() => _parent == null ? name : _parent.Path() + "/" + name;
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -69,7 +68,6 @@ namespace UnityEngine
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public Vector3 localPosition { get => _lpos; set => _lpos = value; }
-        public Quaternion localRotation { get => _lrot; set => _lrot = value; }
         public Vector3 localScale { get => _lscale; set => _lscale = value; }
         public Vector3 localEulerAngles { get => _lrot.eulerAngles; set => _lrot = Quaternion.Euler(value); }
 
@@ -86,9 +84,8 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? _lscale : Vector3.Scale(_parent.lossyScale, _lscale);
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) { var t = this; while (t != null) { p = t._lrot * Vector3.Scale(t._lscale, p) + t._lpos; t = t._parent; } return p; }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -98,19 +95,15 @@ namespace UnityEngine
             return new Vector3(D(p.x, _lscale.x), D(p.y, _lscale.y), D(p.z, _lscale.z));
         }
 
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             var d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d);
         }
     }
 
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 }

@@ -37,6 +37,7 @@ public static class Isolated
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", "English");
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         try
         {
             foreach (Action start in starts)
@@ -78,6 +79,16 @@ public static class Isolated
 /// <summary>What a player does at the host's console, for the tests that play the game.</summary>
 public static class Play
 {
+    /// <summary>Starts the game with the tutorial done and the given coins, and drives.</summary>
+    public static GameHost Drive(int money = 0)
+    {
+        GameHost host = Isolated.StartGame();
+        PlayerPrefsTools.SetIsCompleteGuide(true);
+        SaveDataManager.Instance.AddMoney(money);
+        Do(host, "click StartPanel/BtnStart", "tick 60");
+        return host;
+    }
+
     /// <summary>Runs the commands and returns the last screen; each must reach its object.</summary>
     public static string Do(GameHost host, params string[] commands)
     {
@@ -85,7 +96,8 @@ public static class Play
         foreach (string command in commands)
         {
             screen = host.Run(command);
-            Assert.False(screen.StartsWith("no such object") || screen.StartsWith("not reached"), command + "\n" + screen);
+            Assert.False(screen.StartsWith("no such object") || screen.StartsWith("not reached") || screen.StartsWith("unknown command"), command + "\n" + screen);
+            Assert.Empty(Engine.Errors);
         }
         return screen;
     }
@@ -94,7 +106,7 @@ public static class Play
     public static string Until(GameHost host, string pattern)
     {
         string screen = host.Screen();
-        for (int i = 0; i < 2000 && !Regex.IsMatch(screen, pattern); i++) screen = host.Run("tick 1");
+        for (int i = 0; i < 9000 && !Regex.IsMatch(screen, pattern); i++) screen = host.Run("tick 1");
         Assert.Matches(pattern, screen);
         return screen;
     }
@@ -120,7 +132,7 @@ public static class Play
     {
         string screen = Until(host, "pointer"), all = "";
         int next = 0;
-        while (screen.Contains("[MedicalPanel]"))
+        for (int frame = 0; frame < 9000 && screen.Contains("[MedicalPanel]"); frame++)
         {
             Match dial = Regex.Match(screen, @"pointer (-?\d+)\.\.(-?\d+)(.*)");
             if (dial.Success)
@@ -137,6 +149,7 @@ public static class Play
             }
             all += screen = host.Run("tick 1");
         }
+        Assert.DoesNotContain("[MedicalPanel]", screen);
         return all;
     }
 }

@@ -17,7 +17,7 @@ public class LaunchTests
             Assert.Equal(2, reminders.Length);
             Assert.Contains(", 12, 20, 0, 86400)", reminders[0]);
             Assert.Contains(", 19, 50, 0, 86400)", reminders[1]);
-            Assert.Contains("Start", host.Screen());
+            Assert.StartsWith("[StartPanel]\n  Start\n  > StartPanel/BtnStart", host.Screen());
         });
     }
 
@@ -26,13 +26,14 @@ public class LaunchTests
     {
         Isolated.Run(() =>
         {
+            System.Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", "ChineseSimplified");
             Isolated.StartGame();
-            Assert.Equal(LanguageType.English, LanguageManager.Instance.CurLanguageType);
-            LanguageManager.Instance.ChangeLanguageType(LanguageType.Chinese);
+            Assert.Equal(LanguageType.Chinese, LanguageManager.Instance.CurLanguageType);
+            LanguageManager.Instance.ChangeLanguageType(LanguageType.English);
         }, () =>
         {
             Isolated.StartGame();
-            Assert.Equal(LanguageType.Chinese, LanguageManager.Instance.CurLanguageType);
+            Assert.Equal(LanguageType.English, LanguageManager.Instance.CurLanguageType);
         });
     }
 }

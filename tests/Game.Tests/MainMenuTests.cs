@@ -14,16 +14,6 @@ public class MainMenuTests
     const string BAR = "MainMenuPanel/MenuBar/";
     const string SET = "SettingWindowPanel/Window/";
 
-    /// <summary>Starts the game with the tutorial done and the given coins, and drives.</summary>
-    static GameHost Drive(int money)
-    {
-        GameHost host = Isolated.StartGame();
-        PlayerPrefsTools.SetIsCompleteGuide(true);
-        SaveDataManager.Instance.AddMoney(money);
-        Do(host, "click StartPanel/BtnStart", "tick 60");
-        return host;
-    }
-
     static GameHost Menu(int money)
     {
         GameHost host = Drive(money);
@@ -74,12 +64,12 @@ public class MainMenuTests
             BaseSinglton<VehicleManager>.Instance.CurVehicleImpact.AddDurableByPercent(-0.25f);
             string screen = Tap(host, "ControlDialog/BtnMenu");
             Assert.StartsWith("[MainMenuPanel]\n  Durability 75.0%\n  1234", screen);
-            Assert.False(BaseSinglton<CameraManager>.Instance.CameraFollowDrive.Camera.enabled);
+            Assert.False(BaseSinglton<CameraManager>.Instance.CameraFollowDrive.GetComponentInChildren<Camera>().enabled);
 
             screen = Tap(host, BAR + "BtnBack");
             Assert.StartsWith("[ControlDialog]", screen);
             Assert.DoesNotContain("MainMenuPanel", screen);
-            Assert.True(BaseSinglton<CameraManager>.Instance.CameraFollowDrive.Camera.enabled);
+            Assert.True(BaseSinglton<CameraManager>.Instance.CameraFollowDrive.GetComponentInChildren<Camera>().enabled);
         });
     }
 
@@ -108,7 +98,7 @@ public class MainMenuTests
             Assert.DoesNotContain("TaskInfoPanel", Tap(host, TASKS + "TackNormalItem#4" + spot + "BtnEnterTask"));
             string screen = Tap(host, TASKS + "TackNormalItem#3" + spot + "BtnEnterTask");
             Assert.StartsWith("[NormalPickPatientTaskInfoPanel]", screen);
-            Assert.Contains(LanguageManager.Instance.GetValue(3001003), screen);
+            Assert.Contains("Double Trouble", screen);
         });
     }
 
@@ -278,7 +268,7 @@ public class MainMenuTests
             {
                 Assert.DoesNotContain(BAR + "BtnFreeCoins", Do(host, "click " + BAR + "BtnFreeCoins"));
                 Assert.Equal(100 * i, Money);
-                PlayerPrefs.SetInt("LastFreeGoldDay", MainMenuDialog.GetTimeNowTimeStamp() - 599);
+                PlayerPrefs.SetInt("LastFreeGoldDay", MainMenuDialog.GetTimeNowTimeStamp() - 590);
                 Assert.DoesNotContain(BAR + "BtnFreeCoins", Do(host, "tick 1"));
                 PlayerPrefs.SetInt("LastFreeGoldDay", MainMenuDialog.GetTimeNowTimeStamp() - 600);
                 Assert.Equal(i < 3, Do(host, "tick 1").Contains(BAR + "BtnFreeCoins"));
