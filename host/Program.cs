@@ -122,12 +122,12 @@ public class GameHost
                 return Engine.PointerUp(go);
             case "type":
                 InputField input = go.GetComponent<InputField>();
-                if (input == null || !go.activeInHierarchy) return false;
+                if (input == null || !go.activeInHierarchy || Engine.Covered(go)) return false;
                 input.text = arg;
                 return true;
             case "slide":
                 Slider slider = go.GetComponent<Slider>();
-                if (slider == null || !go.activeInHierarchy) return false;
+                if (slider == null || !go.activeInHierarchy || Engine.Covered(go)) return false;
                 slider.value = Parse(arg);
                 return true;
             default:
@@ -144,13 +144,14 @@ public class GameHost
         car.transform.position = new Vector3(x, car.transform.position.y, z);
     }
 
-    /// <summary>The panels on the canvas, top first.</summary>
+    /// <summary>The panels on the canvas, top first: a panel on its own sorting canvas is drawn above the rest.</summary>
     private static List<Transform> Panels()
     {
         List<Transform> panels = new List<Transform>();
         foreach (GameObject root in Engine.Roots)
         {
-            foreach (Canvas canvas in root.GetComponentsInChildren<Canvas>(true))
+            Canvas canvas = root.GetComponent<Canvas>();
+            if (canvas != null)
             {
                 for (int i = canvas.transform.childCount - 1; i >= 0; i--)
                 {
@@ -164,7 +165,7 @@ public class GameHost
                 }
             }
         }
-        return panels;
+        return panels.OrderByDescending(panel => Engine.SortingOrder(panel.gameObject)).ToList();
     }
 
     /// <summary>

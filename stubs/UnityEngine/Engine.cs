@@ -302,13 +302,37 @@ namespace UnityEngine
             if (!go || !go.activeInHierarchy) return false;
             var systems = Components<EventSystem>();
             if (systems.Count > 0 && !systems.Any(e => e.isActiveAndEnabled)) return false;
+            if (!BlocksRaycasts(go) || Covered(go)) return false;
+            var s = Handlers<Selectable>(go).FirstOrDefault();
+            return s == null || s.IsInteractable();
+        }
+        static bool BlocksRaycasts(GameObject go)
+        {
             for (var t = go.transform; t != null; t = t._parent)
             {
                 var g = t._go.GetComponent<CanvasGroup>();
                 if (g != null && g.enabled && !g.blocksRaycasts) return false;
             }
-            var s = Handlers<Selectable>(go).FirstOrDefault();
-            return s == null || s.IsInteractable();
+            return true;
+        }
+        // as Unity's raycast gives a tap to the topmost raycast target under the finger: go is hidden by a
+        // screen-covering graphic drawn after it that is not go or one of its parents and blocks raycasts
+        public static bool Covered(GameObject go)
+        {
+            var drawn = Roots.SelectMany(r => Subtree(r, true)).Where(g => g.activeInHierarchy).OrderBy(SortingOrder).ToList();
+            return drawn.Skip(drawn.IndexOf(go) + 1).Any(g => !go.transform.IsChildOf(g.transform) && BlocksRaycasts(g)
+                && g._components.Any(c => c is Graphic x && x.coversScreen && x.enabled && !x._destroyed));
+        }
+        // draw order: by the sorting order of the nearest canvas that overrides it (0 elsewhere), then
+        // parents before children and siblings in order
+        public static int SortingOrder(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t._parent)
+            {
+                var c = t._go.GetComponent<Canvas>();
+                if (c != null && c.overrideSorting) return c.sortingOrder;
+            }
+            return 0;
         }
         #endregion
     }

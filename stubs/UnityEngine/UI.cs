@@ -13,7 +13,12 @@ namespace UnityEngine
         public bool blocksRaycasts { get; set; } = true;
     }
 
-    public sealed class Canvas : Behaviour { }
+    public sealed class Canvas : Behaviour
+    {
+        // a nested canvas that overrides sorting is drawn by its own sorting order, above the lower ones
+        public bool overrideSorting { get; set; }
+        public int sortingOrder { get; set; }
+    }
 
 }
 
@@ -23,6 +28,8 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
+        // the stand-in has no layout: a view marks a raycast-target graphic whose rect covers the screen
+        public bool coversScreen { get; set; }
     }
 
     public class Text : Graphic

@@ -51,14 +51,18 @@ public class GuideTests
             Assert.Contains("Welcome, new driver!", Tap(host, NEXT));
             Tap(host, NEXT, G + "GuideOpenMainmenu/BtnMainmenu");
             Assert.Contains("Here is your first task", Tap(host, NEXT));
-            Tap(host, G + "GuideOpenEnterTask/Step1/Viewport/Content/BtnChoooseTask", G + "GuideOpenEnterTask/Step2/BtnEnterTask");
+            Tap(host, G + "GuideOpenEnterTask/Step1/Viewport/Content/BtnChoooseTask");
+            // The shown step covers the task's own Start: only the control it highlights takes a tap.
+            host.Run("tick 40");
+            Assert.StartsWith("not reached", host.Run("click NormalPickPatientTaskInfoPanel/Window/BtnStart"));
+            Tap(host, G + "GuideOpenEnterTask/Step2/BtnEnterTask");
             Assert.Contains("Safety first", Tap(host, NEXT));
-            string screen = host.Run("click ControlDialog/BtnPause");
-            Assert.Contains(LOCKED, screen);
-            Assert.DoesNotContain("PausePanel", screen);
             Tap(host, G + "GuideBeltUp/BtnSafety");
             Assert.Contains("Shift to D", Tap(host, NEXT));
             Tap(host, OK, G + "GuideSelectGearToD/GearSelect/GearD");
+            string screen = host.Run("click ControlDialog/BtnPause");
+            Assert.Contains(LOCKED, screen);
+            Assert.DoesNotContain("PausePanel", screen);
 
             DriveTo(host, "Patient");
             Tap(host, NEXT, OK, OK, "MedicalPanel/BthPause");
