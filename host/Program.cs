@@ -78,6 +78,10 @@ public class GameHost
                 if (!_inCity) { result = "no car yet"; break; }
                 Place(Parse(words[1]), Parse(words[2]));
                 break;
+            case "tilt":
+                // The phone tilted sideways, -1 (left) to 1 (right): what gravity steering reads.
+                Input.acceleration = new Vector3(Parse(words[1]), Input.acceleration.y, Input.acceleration.z);
+                break;
             case "click":
             case "down":
             case "up":

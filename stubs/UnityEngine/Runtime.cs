@@ -135,10 +135,11 @@ namespace UnityEngine
         public static float dpi => 160;
     }
 
-    /// <summary>No device input: the host drives the game through the UI (Engine.Click etc.).</summary>
+    /// <summary>No device input: the host drives the game through the UI (Engine.Click etc.) and tilts the phone.</summary>
     public static class Input
     {
-        public static Vector3 acceleration => new Vector3(0, 0, -1);
+        // the phone lying flat, until the host tilts it sideways: x from -1 (left) to 1 (right)
+        public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
     }
 
     public struct LayerMask

@@ -28,6 +28,23 @@ public class DrivingTests
         return host;
     }
 
+    /// <summary>Starts driving with the steering mode chosen, belted in D with the gas down, then steers for half a second.</summary>
+    private static GameHost DriveInDSteering(ControlMode mode, string steer)
+    {
+        GameHost host = Isolated.StartGame();
+        PlayerPrefsTools.SetIsCompleteGuide(true);
+        SaveDataManager.Instance.SetControlMode(mode);
+        Do(host, "click StartPanel/BtnStart", "tick 60", "click ControlDialog/BtnSafety", "click ControlDialog/GearSelect/GearD", "down ControlDialog/BtnGas", "tick 30", steer, "tick 15");
+        return host;
+    }
+
+    /// <summary>The car's heading in degrees from where it set off: below 0 it has turned left.</summary>
+    private static float Heading()
+    {
+        Vector3 forward = VehicleManager.Instance.CurVehicleController.transform.forward;
+        return (float)System.Math.Atan2(forward.x, forward.z) * Mathf.Rad2Deg;
+    }
+
     private static float Speed(string screen) { return Number(screen, @"speed (-?[\d.]+) km/h"); }
     private static float CarZ(string screen) { return Number(screen, @"car \(-?[\d.]+, (-?[\d.]+)\)"); }
     private static float Durable(string screen) { return Number(screen, @"\n  ([\d.]+)%\n"); }
@@ -85,6 +102,26 @@ public class DrivingTests
             string held = host.Run("tick 60");
             Assert.Contains("speed 0.0 km/h gear P", held);
             Assert.Equal(CarZ(screen), CarZ(held));
+        });
+    }
+
+    [Fact]
+    public void GravitySteeringTurnsTheCarToTheSideThePhoneTiltsAsTheSteeringButtonsDo()
+    {
+        Isolated.Run(() =>
+        {
+            DriveInDSteering(ControlMode.ButtonSteer, "down ControlDialog/ControlModeButton/BtnLeft");
+            Assert.True(Heading() < -5f);
+        }, () =>
+        {
+            GameHost host = DriveInDSteering(ControlMode.GravitySensor, "tilt -0.5");
+            Assert.True(Heading() < -5f);
+            Do(host, "tilt 0");
+            float ahead = Heading();
+            Do(host, "tick 15");
+            Assert.Equal(ahead, Heading(), 1);
+            Do(host, "tilt 0.5", "tick 15");
+            Assert.True(Heading() > ahead + 5f);
         });
     }
 
