@@ -51,6 +51,7 @@ public class AdBox : BaseImpactItem
         IslockGround = OriginalIsUnlockGround;
         CurRigidbody.isKinematic = IslockGround? true : false;
         _isOpenAutoClean = false;
+        _waitToCleanTime = 0;
         OpenPhysics();
     }
     public override void OpenAutoClean()

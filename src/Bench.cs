@@ -49,6 +49,7 @@ public class Bench : BaseImpactItem
         transform.rotation = OtignalRatation;
         IslockGround = OriginalIsUnlockGround;
         _isOpenAutoClean = false;
+        _waitToCleanTime = 0;
         CurRigidbody.isKinematic = IslockGround ? true : false;
         OpenPhysics();
     }

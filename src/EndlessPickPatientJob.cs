@@ -182,7 +182,17 @@ public class EndlessPickPatientJob : BaseJob
         }
         else
         {
-            //当分数目前满足不了任何任务配置内容的时候
+            //当分数目前满足不了任何任务配置内容的时候，取适用分数范围离当前分数最近的配置
+            int minDistance = int.MaxValue;
+            for (int i = 0; i < _listJobContent.Count; i++)
+            {
+                int distance = System.Math.Max(_listJobContent[i].ApplyScoreRangeMin - scoreIndex, scoreIndex - _listJobContent[i].ApplyScoreRangeMax);
+                if (distance < minDistance)
+                {
+                    minDistance = distance;
+                    _nextPickPatientContent = _listJobContent[i];
+                }
+            }
         }
 
         _nextPatientPos = GetRandomPatientPos(CurPatinentPos, _nextPickPatientContent);

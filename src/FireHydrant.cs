@@ -49,6 +49,7 @@ public class FireHydrant : BaseImpactItem
         IslockGround = OriginalIsUnlockGround;
         CurRigidbody.isKinematic = IslockGround ? true : false;
         _isOpenAutoClean = false;
+        _waitToCleanTime = 0;
         OpenPhysics();
     }
     public override void OpenAutoClean()

@@ -87,7 +87,7 @@ public class FxObject : MonoBehaviour
         }
         if (_particleSystem.isStopped)
         {
-            RecycleFxObject();
+            FxControlManager.Instance.RecycleFxObject(this);
         }
         _playTime += Time.deltaTime;
     }

@@ -47,6 +47,7 @@ public class Garbage : BaseImpactItem
         transform.rotation = OtignalRatation;
         IslockGround = OriginalIsUnlockGround;
         _isOpenAutoClean = false;
+        _waitToCleanTime = 0;
         CurRigidbody.isKinematic = IslockGround ? true : false;
         OpenPhysics();      
     }

@@ -24,6 +24,7 @@ public class LocalNotificationHelper
             id++;
             nativeBluetoothObject.CallStatic("ShowNotificationOneTime", id, string.Empty, titile, content, delay);
             PlayerPrefs.SetInt("notifictionId", id);
+            nativeBluetoothObject.Dispose();
         }
     }
     /// <summary>
@@ -43,6 +44,7 @@ public class LocalNotificationHelper
         {
             nativeBluetoothObject.CallStatic("ShowNotificationSpecialTime", id, string.Empty, titile, content, time.Year, time.Month, time.Day,  time.Hour,time.Minute, time.Second);
             PlayerPrefs.SetInt("notifictionId", id);
+            nativeBluetoothObject.Dispose();
         }
     }
 
@@ -64,6 +66,7 @@ public class LocalNotificationHelper
             id++;
             nativeBluetoothObject.CallStatic("ShowNotificationRepeated", id, string.Empty, titile, content, firstHour, firstMinite, firstSeconds, intervalSeconds);
             PlayerPrefs.SetInt("notifictionId", id);
+            nativeBluetoothObject.Dispose();
         }
     }
       
@@ -77,6 +80,7 @@ public class LocalNotificationHelper
         if (nativeBluetoothObject != null)
         {
             nativeBluetoothObject.CallStatic("OpenNotificationPanelSetting", tips);
+            nativeBluetoothObject.Dispose();
         }  
     }
 
@@ -89,6 +93,7 @@ public class LocalNotificationHelper
         if (nativeBluetoothObject != null)
         {
             nativeBluetoothObject.CallStatic("ClearNotification");
+            nativeBluetoothObject.Dispose();
         }
     }
     /// <summary>
@@ -114,6 +119,7 @@ public class LocalNotificationHelper
         if (nativeBluetoothObject != null)
         {
             nativeBluetoothObject.CallStatic("CancelNotification", id);
+            nativeBluetoothObject.Dispose();
         }
     }
 }

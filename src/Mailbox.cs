@@ -48,6 +48,7 @@ public class Mailbox : BaseImpactItem
         IslockGround = OriginalIsUnlockGround;
         CurRigidbody.isKinematic = IslockGround ? true : false;
         _isOpenAutoClean = false;
+        _waitToCleanTime = 0;
         OpenPhysics();
     }
     public override void OpenAutoClean()

@@ -22,8 +22,8 @@ public class MapBuid : MonoBehaviour {
     /// </summary>
     public void CreateMapImg(int mapSize,string path)
     {
-        // One texture per camera, each mapSize by mapSize with a 32 bit depth buffer; none are
-        // released here.
+        // One texture per camera, each mapSize by mapSize with a 32 bit depth buffer; released once
+        // saved.
         RenderTexture RenderTexture_1 = new RenderTexture(mapSize, mapSize, 32, RenderTextureFormat.ARGB32);
         RenderTexture RenderTexture_2 = new RenderTexture(mapSize, mapSize, 32, RenderTextureFormat.ARGB32);
         RenderTexture RenderTexture_3 = new RenderTexture(mapSize, mapSize, 32, RenderTextureFormat.ARGB32);
@@ -36,6 +36,13 @@ public class MapBuid : MonoBehaviour {
         SaveCameraRenderToTex2D(RenderTexture_2, "/" + path + "/MapBuid_Buiding.png");
         PathWayCamera.Render();
         SaveCameraRenderToTex2D(RenderTexture_3, "/" + path + "/MapBuid_PathWay.png");
+        RoadCamera.targetTexture = null;
+        BuildingCamera.targetTexture = null;
+        PathWayCamera.targetTexture = null;
+        RenderTexture.active = null;
+        Destroy(RenderTexture_1);
+        Destroy(RenderTexture_2);
+        Destroy(RenderTexture_3);
         
     }
     /// <summary>
@@ -53,6 +60,7 @@ public class MapBuid : MonoBehaviour {
         // filePath already starts with "/", so the path has a double slash after the data folder.
         string text2dStr = Application.dataPath +"/"+ filePath;
         System.IO.File.WriteAllBytes(text2dStr, text2d.EncodeToPNG());
+        Destroy(text2d);
         Debug.Log("图片保存成功"+ text2dStr);
     }
 

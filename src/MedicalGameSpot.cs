@@ -129,8 +129,9 @@ public class MedicalGameSpot : MonoBehaviour {
 
     public void SetConfig(float angle, float rangleAngle, SpotType spotType)
     {
-        // A new config stops any running fade left from the previous round.
+        // A new config stops any running fade left from the previous round and shows the spot whole.
         _isOpenTips = false;        
+        CanvasGroup.alpha = 1.0f;
         StartAngle = angle;
         RangleAngle = rangleAngle;
         CurSpotType = spotType;

@@ -51,6 +51,7 @@ public class MedicalMiniGame : MonoBehaviour {
     [SerializeField]
     private float _pointerRotaSpeed = 50;
 
+    [SerializeField]
     private Text _txtCorrectTips;
 
     /// <summary>

@@ -157,11 +157,11 @@ public class NormalPickPatientMission : Mission
         if (CurJob != null)
         {
             CurJob.StartJob();
+            // Only the current job is subscribed. The cast requires every job to be a PickPatientsJob.
+            CurJob.OnJobFinishEvent += OnJobFinishHandle;
+            CurJob.OnJobFailedEvent += OnFailedHandle;
+            ((PickPatientsJob)CurJob).OnGetPatientEvent += OnGetPatientHandle;
         }
-        // Only the current job is subscribed. The cast requires every job to be a PickPatientsJob.
-        CurJob.OnJobFinishEvent += OnJobFinishHandle;
-        CurJob.OnJobFailedEvent += OnFailedHandle;
-        ((PickPatientsJob)CurJob).OnGetPatientEvent += OnGetPatientHandle;
         TimerManager.Instance.AddDelayInvoke(
             1,
             new TimerManager.DelayHandleInstance.WaitToDoHandle(() =>
@@ -203,6 +203,7 @@ public class NormalPickPatientMission : Mission
             ListBaseJob[i].DestroyJob();
         }
         ListBaseJob.Clear();
+        BroadcastMessageManager.Instance.WearSafyBeltEvent -= OnTaskAimWearSafyBeltDone;
         Destroy(gameObject);
     }
 

@@ -162,7 +162,10 @@ public class PickPatientsJob : BaseJob
 
     public override void FinishJob()
     {
-        TaskArrowObj.TaskArrow.CloseNavigation();
+        if (TaskArrowObj != null)
+        {
+            TaskArrowObj.TaskArrow.CloseNavigation();
+        }
         TaskAimBackCompeletePosDone();
         InvokeOnFinishHandle();
     }
@@ -246,6 +249,7 @@ public class PickPatientsJob : BaseJob
             // With no visible completion position the arrow is recycled, and no return navigation
             // is shown.
             TaskArrowObj.CallPoolRecyle();
+            TaskArrowObj = null;
             HideParkEffect();
         }
         // Only one trigger is open at a time: pickup is closed before finish is opened.

@@ -47,6 +47,7 @@ public class TrashBin : BaseImpactItem
         transform.rotation = OtignalRatation;
         IslockGround = OriginalIsUnlockGround;
         _isOpenAutoClean = false;
+        _waitToCleanTime = 0;
         CurRigidbody.isKinematic = IslockGround ? true : false;
         OpenPhysics();
     }

@@ -51,8 +51,8 @@ public class VehicleContent : BaseContent
         this.PrefabPath = rowData[2];
         this.TexturePath = rowData[3];
         Maxlv = int.Parse(rowData[4]);
-        // List columns go through ContentTools, so their separator format is whatever that helper
-        // expects; scalar columns use int.Parse/float.Parse and throw on empty or malformed text.
+        // List and float columns go through ContentTools, so their separator format is whatever that
+        // helper expects; int columns use int.Parse and throw on empty or malformed text.
         TireFirctionList = ContentTools.FormatStringToFloatList(rowData[5]);
         AntiRollList = ContentTools.FormatStringToFloatList(rowData[6]);
         DriveForceList = ContentTools.FormatStringToFloatList(rowData[7]);
@@ -60,11 +60,9 @@ public class VehicleContent : BaseContent
         BrakeForceList = ContentTools.FormatStringToFloatList(rowData[9]);
         BrakeForceToMaxSlipList = ContentTools.FormatStringToFloatList(rowData[10]);
         DruableCoefList = ContentTools.FormatStringToFloatList(rowData[11]);
-        // float.Parse follows the current culture, so a device whose decimal separator is a comma
-        // can read these cells differently.
-        AutoCutDownDurableCoef = float.Parse(rowData[12]);
-        TreatmentTimeCoff = float.Parse(rowData[13]);
-        FreeMoneySubsidy = float.Parse(rowData[14]);
+        AutoCutDownDurableCoef = ContentTools.FormatStringToFloat(rowData[12]);
+        TreatmentTimeCoff = ContentTools.FormatStringToFloat(rowData[13]);
+        FreeMoneySubsidy = ContentTools.FormatStringToFloat(rowData[14]);
         PowerUpgradeCostList = ContentTools.FormatStringToIntList(rowData[15]);
         ControlUpgradeCostList = ContentTools.FormatStringToIntList(rowData[16]);
         DurableUpgradeCostList = ContentTools.FormatStringToIntList(rowData[17]);

@@ -167,7 +167,7 @@ namespace UnityEngine
     }
 
     /// <summary>The Android bridge: records each native call and logs it as "native: Class.Method(args)".</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> Calls = new List<string>();
         readonly string _className;
@@ -178,5 +178,6 @@ namespace UnityEngine
             Calls.Add(line);
             Debug.Log("native: " + line);
         }
+        public void Dispose() { }
     }
 }

@@ -11,13 +11,15 @@ public class DataAndProfileTests
 {
     /// <summary>
     /// Every table row lands in the fields its header names: a column read by the wrong index
-    /// puts another column's value there.
+    /// puts another column's value there. The tables are read alike on a phone whose decimal
+    /// separator is a comma.
     /// </summary>
     [Fact]
     public void EveryTableColumnIsReadIntoTheFieldOfItsName()
     {
         Isolated.Run(() =>
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Isolated.StartGame();
             int checkedCells = 0;
             foreach (FieldInfo dicField in typeof(ContentManager).GetFields().Where(f => f.Name.StartsWith("Dic")))

@@ -168,6 +168,16 @@ public class DrivingTests
             Assert.True(barrier.up.y < 0.9f, "the barrier still stands");
             Assert.InRange(Durable(screen), 5.5f, 6.5f);
             Assert.Contains("[WarnWindowPanel]", screen);
+
+            // Knocked props are cleaned away once they lie still; put back, a new knock starts the wait anew.
+            BaseImpactItem[] knocked = new[] { "Garbage2", "Mailbox1", "TrashBin1" }.Select(n => barrier.parent.Find(n).GetComponent<BaseImpactItem>()).ToArray();
+            host.Run("up ControlDialog/BtnGas");
+            host.Run("tick 200");
+            Assert.All(knocked, i => Assert.False(i.gameObject.activeSelf, i.name));
+            PlayerData.Instance.CityConfig.RecoverImpactItem();
+            foreach (BaseImpactItem item in knocked) item.OpenAutoClean();
+            host.Run("tick 1");
+            Assert.All(knocked, i => Assert.True(i.gameObject.activeSelf, i.name));
         });
     }
 

@@ -122,6 +122,13 @@ public class MissionTests
             Assert.Contains("Best Score\n  20\n  New Record!\n  Coins\n  x100\n", results);
             Assert.Contains("Score: 20", results);
             Assert.Equal(100, SaveDataManager.Instance.Money);
+
+            // The coin effect played in the results window goes back to the effect pool once it has played.
+            Do(host, "tick 30");
+            FxObject coins = UnityEngine.Object.FindObjectsOfType<FxObject>().Single(f => f.ID == 2001001);
+            Do(host, "tick 150");
+            Assert.False(coins.IsInUse);
+            Assert.Same(FxControlManager.Instance.transform, coins.transform.parent);
         });
     }
 
