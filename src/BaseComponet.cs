@@ -27,7 +27,7 @@ public class BaseComponet : IBaseComponet
     /// <summary>
     /// 数据的可见性
     /// </summary>
-    public bool IsVisble { get; private set; }
+    public bool IsVisble { get { return _isVisble; } }
     /// <summary>
     /// 组件类型
     /// </summary>

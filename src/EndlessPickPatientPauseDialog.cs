@@ -148,27 +148,28 @@ public class EndlessPickPatientPauseDialog : BaseAdDialog<EndlessPickPatientPaus
         else if (btn == _btnReStart)
         {
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick);
-            // Time is resumed before the confirm box opens, so the game keeps running behind it
-            // whether or not the player confirms.
+            // Time is resumed while the confirm box animates, and the in clip is stopped so its end
+            // does not pause it; declining pauses again once the confirm box has gone.
+            _anim.Stop();
             UtilsTools.ResumeGame();
             string description = LanguageManager.Instance.GetValue(1016007);
             BaseDialog<MakeSureDialog>.Instance.ShowInfo(description, delegate
             {
-                // Runs only if the player confirms; cancelling leaves the pause dialog up with the
-                // game resumed.
+                // Runs only if the player confirms.
                 BaseSinglton<MissionManager>.Instance.ReStartCurMission();;
-            }, null);
+            }, delegate { BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent += OnMakeSureHide; });
 
         }
         else if (btn == _btnGiveUp)
         {
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick);
+            _anim.Stop();
             UtilsTools.ResumeGame();
             string description = LanguageManager.Instance.GetValue(1016006);
             BaseDialog<MakeSureDialog>.Instance.ShowInfo(description, delegate
             {
                 BaseSinglton<MissionManager>.Instance.RenounceMission();;
-            }, null);
+            }, delegate { BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent += OnMakeSureHide; });
         }
         else if (btn == _btnClose)
         {
@@ -185,6 +186,16 @@ public class EndlessPickPatientPauseDialog : BaseAdDialog<EndlessPickPatientPaus
     {
         // Called from the in clip's end event registered in Init.
         UtilsTools.PauseGame();
+    }
+
+    void OnMakeSureHide(bool isVisble)
+    {
+        BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent -= OnMakeSureHide;
+        // Not when a mission end has hidden this dialog meanwhile.
+        if (_isVisible)
+        {
+            UtilsTools.PauseGame();
+        }
     }
 
     void HideByAnim()

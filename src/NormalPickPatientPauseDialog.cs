@@ -186,24 +186,26 @@ public class NormalPickPatientPauseDialog : BaseAdDialog<NormalPickPatientPauseD
         else if (btn == _btnReStart)//点击重开按钮  
         {
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick);
-            // The game resumes before the confirm dialog opens, so gameplay runs behind it, and
-            // the pause dialog stays visible.
+            // The game resumes while the confirm dialog animates, and the in clip is stopped so its
+            // end does not pause it; declining pauses again once the confirm dialog has gone.
+            _anim.Stop();
             UtilsTools.ResumeGame();
             var tips = LanguageManager.Instance.GetValue(1016004);
             BaseDialog<MakeSureDialog>.Instance.ShowInfo(tips, () =>
             {
                 BaseSinglton<MissionManager>.Instance.ReStartCurMission();
-            });
+            }, () => { BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent += OnMakeSureHide; });
         }
         else if (btn == _btnGiveUp)//点击放弃按钮 
         {
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick);
+            _anim.Stop();
             UtilsTools.ResumeGame();
             var tips = LanguageManager.Instance.GetValue(1016005);
             BaseDialog<MakeSureDialog>.Instance.ShowInfo(tips, () =>
             {
                 BaseSinglton<MissionManager>.Instance.RenounceMission();
-            });
+            }, () => { BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent += OnMakeSureHide; });
         }
         else if (btn == _btnClose)//点击关闭按钮 
         {
@@ -241,6 +243,16 @@ public class NormalPickPatientPauseDialog : BaseAdDialog<NormalPickPatientPauseD
     private void OnHideAnimEnd()
     {
         Hide();
+    }
+
+    private void OnMakeSureHide(bool isVisble)
+    {
+        BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent -= OnMakeSureHide;
+        // Not when a mission end has hidden this dialog meanwhile.
+        if (_isVisible)
+        {
+            UtilsTools.PauseGame();
+        }
     }
 
     /// <summary>

@@ -89,6 +89,11 @@ public class NormalPickPatientTaskInfoDialog : BaseDialog<NormalPickPatientTaskI
             OnBtnClick(_btnStart);
         });
 
+        _btnUnlock.onClick.AddListener(() =>
+        {
+            OnBtnClick(_btnUnlock);
+        });
+
         var animLoader = AnimationEventLoader.BuildBind(_anim);
         // Hide runs only from the out clip's event at one second, so HideByAnim depends on that
         // clip lasting at least that long.
@@ -259,6 +264,23 @@ public class NormalPickPatientTaskInfoDialog : BaseDialog<NormalPickPatientTaskI
                     BaseSinglton<MissionManager>.Instance.EnterMission(_taskInfo.TaskId);
                 }
             }
+        }
+        else if (btn == _btnUnlock)
+        {
+            // Too few coins closes the dialog and opens the no money tip; otherwise the coins are
+            // spent after a confirmation and the fields are filled again for the unlocked task.
+            int unlockMoney = _taskInfo.Content.InitiativeUnlockParam;
+            if (SaveDataManager.Instance.Money < unlockMoney)
+            {
+                HideByAnim();
+                BaseDialog<NoMoneyTipsDialog>.Instance.Show();
+                return;
+            }
+            BaseDialog<MakeSureDialog>.Instance.ShowInfo(LanguageManager.Instance.GetValueToFormat(1007010, unlockMoney.ToString()), () =>
+            {
+                SaveDataManager.Instance.InitiativeUnlockTask(_taskInfo.TaskId, unlockMoney);
+                AfterShow();
+            });
         }
     }
 

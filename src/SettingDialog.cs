@@ -242,7 +242,8 @@ public class SettingDialog : BaseDialog<SettingDialog>
         InitSettingShow();
 
 
-        // The about and redeem buttons are hidden on every show, after the layout has been set.
+        // Every show sets the centred layout, then hides the about and redeem side buttons.
+        SetBtnShow(false);
         _btnAboutUs.gameObject.SetActive(false);
         _btnRedeem.gameObject.SetActive(false);
 

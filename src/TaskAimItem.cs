@@ -97,6 +97,8 @@ public class TaskAimItem : BaseComponet
         
         //按照PM需求 OK 后延时一秒
         TimerManager.Instance.AddDelayInvoke(1f, () => {
+            // An item recycled during the wait (its aim is then null) is already back in the pool.
+            if (_taskAim == null) return;
             // Clear before adding so the out clip carries exactly one CallRecycle event. Otherwise
             // a reused item would be returned once per earlier completion.
             _animationEventLoader.ClearAnimationEvent(_anim.GetClip(ANIM_NAME_OUT));

@@ -196,8 +196,12 @@ public class TaskNormalItem : BaseComponet
                 _taskAwardLimitContent.gameObject.SetActive(true);
 
                 List<TaskAwardLimitItemConfig> configList = CreateConfig(_taskContent.DayAwardTriesValue, _taskInfo.DayFinishCount, TASK_AWARD_LIMIT_GAP, TASK_AWARD_LIMIT_SPAN_SCOPE);
-                // Items are added to the list but never cleared here, so each refresh adds another
-                // set on top of earlier ones until Recycle.
+                // The set from an earlier refresh is recycled first, so each refresh draws one set.
+                for (int i = 0; i < _listTaskAwardLimitItems.Count; i++)
+                {
+                    _listTaskAwardLimitItems[i].Recycle();
+                }
+                _listTaskAwardLimitItems.Clear();
                 for (int i = 0; i < configList.Count; i++)
                 {
                     TaskAwardLimitItem item = new TaskAwardLimitItem(UIComType.TaskAwardLimitItem, _taskAwardLimitContent);

@@ -91,6 +91,8 @@ public class MainMenuTests
             Assert.Equal(3, limits.childCount);
             Assert.True(limits.GetChild(0).Find("ImgAwardOn").gameObject.activeSelf);
             Assert.False(limits.GetChild(1).Find("ImgAwardOn").gameObject.activeSelf);
+            SaveDataManager.Instance.UnlockTask(1002);
+            Assert.Equal(3, limits.childCount);
             Assert.True(Active(TASKS + "TackNormalItem#3" + spot + "StateLight"));
             Assert.False(Active(TASKS + "TackNormalItem#4" + spot + "UnlockTips"));
             Assert.True(Active(TASKS + "TackEndlessItem#2" + spot + "ImgSignal"));
@@ -103,7 +105,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void TheEndlessTaskIsUnlockedWithCoinsOnlyWhenThereAreEnough()
+    public void ATaskIsUnlockedWithCoinsOnlyWhenThereAreEnough()
     {
         Isolated.Run(() =>
         {
@@ -119,6 +121,17 @@ public class MainMenuTests
             Assert.True(SaveDataManager.Instance.GetTaskInfo(1006).IsUnlock);
             Assert.Contains("EndlessPickPatientTaskInfoPanel/Window/BtnStart", screen);
             Assert.True(Active(item + "UnlockTips"));
+
+            // A normal task whose row allowed it would be unlocked from its info dialog the same way.
+            TaskInfo locked = SaveDataManager.Instance.GetTaskInfo(1004);
+            locked.Content.CanInitiativeUnlock = true;
+            locked.Content.InitiativeUnlockParam = 100;
+            Tap(host, "EndlessPickPatientTaskInfoPanel/Window/BtnClose");
+            NormalPickPatientTaskInfoDialog.Instance.ShowByAnim(locked);
+            screen = Tap(host, "NormalPickPatientTaskInfoPanel/Window/BtnUnlock", "MakeSurePanel/Window/BtnYes");
+            Assert.Equal(0, Money);
+            Assert.True(locked.IsUnlock);
+            Assert.Contains("NormalPickPatientTaskInfoPanel/Window/BtnStart", screen);
         });
     }
 
@@ -212,7 +225,9 @@ public class MainMenuTests
         Isolated.Run(() =>
         {
             GameHost host = Menu(0);
-            Tap(host, BAR + "BtnOption", SET + "SettingMusic/BtnMusic", SET + "SettingLanguage/BtnCN", SET + "SettingControl/BtnControl3");
+            Tap(host, BAR + "BtnOption");
+            Assert.False(Active(SET + "BtnSave"));
+            Tap(host, SET + "SettingMusic/BtnMusic", SET + "SettingLanguage/BtnCN", SET + "SettingControl/BtnControl3");
             string screen = Do(host, "slide " + SET + "SettingTrafficFlow/SliderTrafficFlow 0.9", "click " + SET + "BtnSaveCenter", "tick 30");
             Assert.Contains("救援", screen);
             Assert.Contains("ControlDialog/ControlModeButton/BtnLeft", screen);

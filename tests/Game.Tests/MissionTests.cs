@@ -66,6 +66,18 @@ public class MissionTests
             string again = Do(host, "click NormalPickPatientFailedPanel/Window/BtnRestart", "tick 60");
             Assert.DoesNotContain("Task Failed", again);
             Assert.InRange(Number(again, CLOCK), 118f, 120f);
+
+            // A restart tapped while the pause window is still coming in restarts too.
+            again = Do(host, "click ControlDialog/BtnPause", "click NormalPickPatientPausePanel/Window/BtnRestart", "click MakeSurePanel/Window/BtnYes", "tick 90");
+            Assert.DoesNotContain("[LoadingPanel]", again);
+            Assert.InRange(Number(again, CLOCK), 118f, 120f);
+
+            // Aims cleared and set anew, as a mission start does, within the second after one was met.
+            Do(host, "click ControlDialog/BtnSafety");
+            TaskAimManager.Instance.ClearAllTaskAim();
+            TaskAimManager.Instance.CreateTaskAim("Aim one");
+            TaskAimManager.Instance.CreateTaskAim("Aim two");
+            Assert.Contains("Aim one\n  Aim two", Do(host, "tick 90"));
             Assert.Contains("Patient (-40, 253)", again);
             Assert.False(SaveDataManager.Instance.GetTaskInfo(1001).HaveFinish);
             Assert.Equal(0, SaveDataManager.Instance.Money);
@@ -87,6 +99,12 @@ public class MissionTests
             Assert.Equal(Regex.Match(paused, "pointer.*").Value, Regex.Match(still, "pointer.*").Value);
             Assert.Equal(Number(paused, CLOCK), Number(still, CLOCK));
 
+            // Declining a restart leaves the game paused again.
+            float declined = Number(Do(host, "click NormalPickPatientPausePanel/Window/BtnRestart", "tick 30", "click MakeSurePanel/Window/BtnNo", "tick 60"), CLOCK);
+            string held = Do(host, "tick 300");
+            Assert.StartsWith("[NormalPickPatientPausePanel]", held);
+            Assert.Equal(declined, Number(held, CLOCK));
+
             Assert.Contains("[MakeSurePanel]", Do(host, "click NormalPickPatientPausePanel/Window/BtnRenounce", "tick 30"));
             string free = Do(host, "click MakeSurePanel/Window/BtnYes", "tick 30");
             Assert.Null(MissionManager.Instance.CurMission);
@@ -105,6 +123,11 @@ public class MissionTests
             GameHost host = Drive();
             SaveDataManager.Instance.UnlockTask(1005);
             Enter(host, "TackEndlessItem#1", "EndlessPickPatientTaskInfoPanel");
+            float declined = Number(Do(host, "click ControlDialog/BtnPause", "tick 60", "click EndlessPickPatientPausePanel/Window/BtnRenounce", "tick 30", "click MakeSurePanel/Window/BtnNo", "tick 60"), CLOCK);
+            string held = Do(host, "tick 300");
+            Assert.StartsWith("[EndlessPickPatientPausePanel]", held);
+            Assert.Equal(declined, Number(held, CLOCK));
+            Do(host, "click EndlessPickPatientPausePanel/Window/BtnClose", "tick 60");
             for (int score = 10; score <= 20; score += 10)
             {
                 DriveTo(host, "Patient");
