@@ -242,14 +242,16 @@ public class BtnUpgradeVehicle
             return;
         }
         int cost = GetUpgradeCost(_vehiclePropertyType);
-        // The cost is captured now and charged in the callback, so the charged amount matches the
-        // displayed one even if the vehicle changes before confirming.
+        int vehicleId = _vehicleInfo.Id;
+        // The cost and the vehicle are captured now and used in the callback, so the charged amount
+        // and the upgraded vehicle match the displayed ones even if the vehicle changes before
+        // confirming.
         BaseDialog<UpgradeMakeSureDialog>.Instance.ShowUpgradeInfo(_vehiclePropertyType,cost, _txtNextLvPropertyAdd.text, () =>
         {
             // Money is deducted before the upgrade is applied; the success event fires last so
             // listeners can refresh with the new level and balance.
             SaveDataManager.Instance.CutMoney(cost);
-            BaseSinglton<CitySimulation.VehicleManager>.Instance.UpGradeVehicle(_vehicleInfo.Id,_vehiclePropertyType);
+            BaseSinglton<CitySimulation.VehicleManager>.Instance.UpGradeVehicle(vehicleId,_vehiclePropertyType);
             if (UpGradeSuccessEvent!=null)
             {
                 UpGradeSuccessEvent();

@@ -83,10 +83,11 @@ public class EndlessPickPatientSettleDialog : BaseAdDialog<EndlessPickPatientSet
         PlayerData.Instance.RefreshFailedCount();
         UISounds.Instance.PlaySound(UISounds.UISoundType.GetMoney);
 
-        // The coin effect starts half a second after showing; if the dialog hides first, AfterHide
-        // finds no effect and this callback still spawns it afterwards.
+        // The coin effect starts half a second after showing, unless the dialog has been hidden by
+        // then.
         TimerManager.Instance.AddDelayInvoke(0.5f, delegate
         {
+            if (!_isVisible) return;
             _fxGetMoney = FxControlManager.Instance.PlayFx(2001001, _fxGetMoneyPos, Vector3.zero);
         });
 

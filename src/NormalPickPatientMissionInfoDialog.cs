@@ -184,13 +184,13 @@ public class NormalPickPatientMissionInfoDialog : BaseDialog<NormalPickPatientMi
     /// </summary>
     public void ShowByAnim(NormalPickPatientMission mission)
     {
-        // The mission is replaced even when already visible, yet the items and event subscription
-        // from the earlier showing stay in place.
-        _mission = mission;
+        // A visible dialog is hidden first, so the items and event subscription of the earlier
+        // mission go before the new mission is bound.
         if (_isVisible)
         {
-            return;
+            Hide();
         }
+        _mission = mission;
         Show();
         _anim.Play(ANIM_NAME_IN);
     }

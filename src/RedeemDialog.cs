@@ -58,6 +58,7 @@ public class RedeemDialog : BaseAdDialog<RedeemDialog>
 
         //动画结束事件
         AnimationEventLoader loader = AnimationEventLoader.BuildBind(_anim);
+        loader.ClearAnimationEvent(_anim.GetClip(ANIM_NAME_OUT));
         loader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_OUT), 1f, OnAnimOutEnd);
 
         //按钮监听
