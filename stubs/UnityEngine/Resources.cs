@@ -131,7 +131,7 @@ namespace UnityEngine
         static object Ref(GameObject root, string path, Type t)
         {
             var go = path == "." ? root : root.transform.Find(path)?.gameObject;
-            return go == null || t == typeof(GameObject) ? go : (object)go.GetComponent(t);
+            return go == null || t == typeof(GameObject) ? go : go.GetComponent(t);
         }
         static object Parse(string v, Type t)
         {

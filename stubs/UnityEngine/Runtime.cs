@@ -80,7 +80,7 @@ namespace UnityEngine
                 if (p.Length != 3) continue;
                 string k = Unescape(p[0]), v = Unescape(p[2]);
                 _values[k] = p[1] == "int" ? int.Parse(v, CultureInfo.InvariantCulture)
-                    : p[1] == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                    : p[1] == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : v;
             }
         }
         static void Load() { if (!_loaded) Reload(); }
