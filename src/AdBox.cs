@@ -49,7 +49,7 @@ public class AdBox : BaseImpactItem
         transform.position = OriginalPosition;
         transform.rotation = OtignalRatation;
         IslockGround = OriginalIsUnlockGround;
-        CurRigidbody.isKinematic = IslockGround? true : false;
+        CurRigidbody.isKinematic = IslockGround;
         _isOpenAutoClean = false;
         _waitToCleanTime = 0;
         OpenPhysics();

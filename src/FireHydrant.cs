@@ -47,7 +47,7 @@ public class FireHydrant : BaseImpactItem
         transform.position = OriginalPosition;
         transform.rotation = OtignalRatation;
         IslockGround = OriginalIsUnlockGround;
-        CurRigidbody.isKinematic = IslockGround ? true : false;
+        CurRigidbody.isKinematic = IslockGround;
         _isOpenAutoClean = false;
         _waitToCleanTime = 0;
         OpenPhysics();

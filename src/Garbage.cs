@@ -48,7 +48,7 @@ public class Garbage : BaseImpactItem
         IslockGround = OriginalIsUnlockGround;
         _isOpenAutoClean = false;
         _waitToCleanTime = 0;
-        CurRigidbody.isKinematic = IslockGround ? true : false;
+        CurRigidbody.isKinematic = IslockGround;
         OpenPhysics();      
     }
     public override void OpenAutoClean()

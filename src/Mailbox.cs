@@ -46,7 +46,7 @@ public class Mailbox : BaseImpactItem
         transform.position = OriginalPosition;
         transform.rotation = OtignalRatation;
         IslockGround = OriginalIsUnlockGround;
-        CurRigidbody.isKinematic = IslockGround ? true : false;
+        CurRigidbody.isKinematic = IslockGround;
         _isOpenAutoClean = false;
         _waitToCleanTime = 0;
         OpenPhysics();
