@@ -8,11 +8,9 @@ public class FirstIn : MonoBehaviour
 {
     void Start()
     {
-        // Duplicates GameConfig.DESGIN_PPI, so the two values have to change together.
-        int designPPI = 350;
         AlneNorAdManager.Instance.Build();
         Init();
-        UtilsTools.FitScreen(designPPI);
+        UtilsTools.FitScreen(GameConfig.DESGIN_PPI);
         if (PlayerPrefsTools.IsFirstIn)
         {
             LanguageManager.Instance.LanugageDependentSystem();

@@ -695,7 +695,7 @@ namespace CitySimulation{
 			CanCallResuceService = false;
 			// The cooldown is 30 seconds. The handle is kept so ResuceServiceWaitTime can report
 			// the time left.
-			_resuceServiceDelayHandle = TimerManager.Instance.AddDelayInvoke(30f, ResetRescueService);
+			_resuceServiceDelayHandle = TimerManager.Instance.AddDelayInvoke(GameConfig.RESCUE_SERVICE_DELAY, ResetRescueService);
 		}
 
 		/// <summary>
