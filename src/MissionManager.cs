@@ -131,7 +131,7 @@ public class MissionManager : BaseSinglton<MissionManager>
 
     public void EnterGuideMission()
     {
-        TaskInfo info =SaveDataManager.Instance.GetTaskInfo(1001);
+        TaskInfo info =SaveDataManager.Instance.GetTaskInfo(GameConfig.GuideTaskId);
         TaskContent content=info.Content;
         PlayerData.Instance.SetCurTask(info.TaskId);
         CreateMission(content.MissionId);
