@@ -101,11 +101,11 @@ public class EndlessPickPatientMission : Mission
         // until the info dialog is shown.
         TimerManager.Instance.AddDelayInvoke(
             1,
-            new TimerManager.DelayHandleInstance.WaitToDoHandle(() =>
+            () =>
             {
                 EndlessPickPatientMissionInfoDialog.Instance.ShowBindMission(this);
                 CurMissionState = MissionState.Execute;
-            }));
+            });
         CollectPropManager.Instance.OpenCollectProp(CollectPropType.Time);
         // This subscription is removed in DestroyMission, and the two must stay paired or a
         // destroyed mission would keep receiving time.

@@ -164,11 +164,11 @@ public class NormalPickPatientMission : Mission
         }
         TimerManager.Instance.AddDelayInvoke(
             1,
-            new TimerManager.DelayHandleInstance.WaitToDoHandle(() =>
+            () =>
             {
                 NormalPickPatientMissionInfoDialog.Instance.ShowByAnim(this);
                 CurMissionState = MissionState.Execute;
-            }));
+            });
     }
 
 
