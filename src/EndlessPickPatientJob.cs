@@ -50,7 +50,7 @@ public class EndlessPickPatientJob : BaseJob
         EndlessPickPatientJob job = jobPrefab.AddComponent<EndlessPickPatientJob>();
         job._belongMission = belongMission;
         job._listJobContent = listContents;
-        job.JobType = global::JobType.EndlessPickPatient;
+        job.JobType = JobType.EndlessPickPatient;
         job.Init();
         return job;
     }
@@ -253,7 +253,7 @@ public class EndlessPickPatientJob : BaseJob
         GetTrigger.SetVisble(true);
         // A fresh arrow is taken for every patient; the previous one was recycled in
         // OnGetPatientDone.
-        TaskArrowObj = global::TaskArrowObj.New();
+        TaskArrowObj = TaskArrowObj.New();
         TaskArrowObj.TaskArrow.OpenNavigation(BaseSinglton<VehicleManager>.Instance.CurVehicleData,GetTrigger.transform);
     }
 

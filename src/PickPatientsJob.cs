@@ -101,7 +101,7 @@ public class PickPatientsJob : BaseJob
         GameObject obj = UtilsTools.LoadGameObject(jobContent.JobPrefabPath);
         PickPatientsJob job = obj.AddComponent<PickPatientsJob>();
         job._content = jobContent;
-        job.JobType = global::JobType.PickPatient;
+        job.JobType = JobType.PickPatient;
         job.Init();
         return job;
     }
@@ -225,7 +225,7 @@ public class PickPatientsJob : BaseJob
         HideHospitalEffect();
         OpenTaskAimGetPatient();
         // A new arrow is created on every start, and DestroyJob returns it to the pool.
-        TaskArrowObj = global::TaskArrowObj.New();
+        TaskArrowObj = TaskArrowObj.New();
         TaskArrowObj.TaskArrow.OpenNavigation(VehicleManager.Instance.CurVehicleData, GetTrigger.transform);
     }
 
