@@ -165,11 +165,11 @@ public class EndlessPickPatientJob : BaseJob
     private void RandomDeployJobNextJob()
     {
         //出具配置筛选符合要求的任务
-        int scoreIndex = _belongMission.Score;
+        int score = _belongMission.Score;
         List<JobEndlessPickPatientContent> listRandom = new List<JobEndlessPickPatientContent>();
         for (int i = 0; i < _listJobContent.Count; i++)
         {
-            if (scoreIndex >= _listJobContent[i].ApplyScoreRangeMin && scoreIndex <= _listJobContent[i].ApplyScoreRangeMax)
+            if (score >= _listJobContent[i].ApplyScoreRangeMin && score <= _listJobContent[i].ApplyScoreRangeMax)
             {
                 listRandom.Add(_listJobContent[i]);
             }
@@ -186,7 +186,7 @@ public class EndlessPickPatientJob : BaseJob
             int minDistance = int.MaxValue;
             for (int i = 0; i < _listJobContent.Count; i++)
             {
-                int distance = System.Math.Max(_listJobContent[i].ApplyScoreRangeMin - scoreIndex, scoreIndex - _listJobContent[i].ApplyScoreRangeMax);
+                int distance = System.Math.Max(_listJobContent[i].ApplyScoreRangeMin - score, score - _listJobContent[i].ApplyScoreRangeMax);
                 if (distance < minDistance)
                 {
                     minDistance = distance;
