@@ -51,7 +51,7 @@ public class EndlessPickPatientHospitalTrigger : MonoBehaviour
     {
         // Without cached data the entry does nothing, so arriving with no patient delivered has no
         // effect.
-        if (other.tag == "TaskTrigger" && Job.BelongMission.HaveCacheDate)
+        if (other.tag == "TaskTrigger" && Job.BelongMission.HaveCacheData)
         {
             if (BaseSinglton<VehicleManager>.Instance.CurVehicleData.VehicleTaskCollider == other)
             {

@@ -26,10 +26,10 @@ public class EndlessPickPatientMission : Mission
     private int _cacheScore;
     private int _cacheTime;
     private float _cacheDurablePercent;
-    private  bool _haveCacheDate ;
-    public bool HaveCacheDate{
+    private  bool _haveCacheData ;
+    public bool HaveCacheData{
         get{
-            return _haveCacheDate;
+            return _haveCacheData;
         }
     }
 
@@ -176,7 +176,7 @@ public class EndlessPickPatientMission : Mission
         _cacheScore += content.FinishScore;
         _cacheTime += content.TimeAward;
         _cacheDurablePercent += content.RewardDurablePercent;
-        _haveCacheDate = true;
+        _haveCacheData = true;
     }
 
     /// <summary>
@@ -193,7 +193,7 @@ public class EndlessPickPatientMission : Mission
         _cacheScore = 0;
         _cacheTime = 0;
         _cacheDurablePercent = 0;
-        _haveCacheDate = false;
+        _haveCacheData = false;
     }
 
     private void Settle()
