@@ -14,13 +14,13 @@ public class TaskAim
     /// <summary>
     /// 目标描述
     /// </summary>
-    public string TaskAnimDes;
+    public string TaskAimDes;
 
     public TaskAimState CurAimState;
 
     public TaskAim(string des)
     {
-        TaskAnimDes = des;
+        TaskAimDes = des;
         CurAimState = TaskAimState.Excute;
     }
 

@@ -48,7 +48,7 @@ public class TaskAimItem : BaseComponet
     {
         _taskAim = taskAim;
 
-        _txtTipsDes.text = _taskAim.TaskAnimDes;
+        _txtTipsDes.text = _taskAim.TaskAimDes;
         RefreshDoneTIpsActive(_taskAim.CurAimState);
         // These handlers are removed only in OnTaskAimDone and Recycle. Binding again without
         // either adds a second pair.
