@@ -239,11 +239,11 @@ public class MedicalMiniGame : MonoBehaviour {
         float ztargetAngle = _pointer.localEulerAngles.z - Time.fixedDeltaTime * _pointerRotaSpeed;
 
         //限制三刀两区，会停止的机制
-        if (ztargetAngle < -180)
+        if (ztargetAngle < -POINTER_ANGLE_BORDER)
         {
             // Clamped at -180 so PointerAngle stops exactly at the 180 border instead of wrapping
             // past it.
-            ztargetAngle = -180;
+            ztargetAngle = -POINTER_ANGLE_BORDER;
         }
         _pointer.localEulerAngles = new Vector3(_pointer.localEulerAngles.x, _pointer.localEulerAngles.y, ztargetAngle);
 
