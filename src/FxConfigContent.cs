@@ -18,7 +18,7 @@ public class FxConfigContent : BaseContent
         this.Id = int.Parse(rowData[0]);
         Path = rowData[2];
         // Any value other than "0" counts as looping, including an empty cell.
-        IsLoop = rowData[3] == "0" ? false : true;
+        IsLoop = rowData[3] != "0";
         MaxCount = int.Parse(rowData[4]);
     }
 }
