@@ -17,14 +17,14 @@ public class LocalNotificationHelper
 	public static void ShowNotificationDelay(string titile, string content, int delay)
     {
 
-        AndroidJavaObject nativeBluetoothObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
-        if (nativeBluetoothObject != null)
+        AndroidJavaObject nativeNotificationObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
+        if (nativeNotificationObject != null)
         {
             int id = PlayerPrefs.GetInt("notifictionId");
             id++;
-            nativeBluetoothObject.CallStatic("ShowNotificationOneTime", id, string.Empty, titile, content, delay);
+            nativeNotificationObject.CallStatic("ShowNotificationOneTime", id, string.Empty, titile, content, delay);
             PlayerPrefs.SetInt("notifictionId", id);
-            nativeBluetoothObject.Dispose();
+            nativeNotificationObject.Dispose();
         }
     }
     /// <summary>
@@ -39,12 +39,12 @@ public class LocalNotificationHelper
         int id = PlayerPrefs.GetInt("notifictionId");
         id++;
 
-        AndroidJavaObject nativeBluetoothObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
-        if (nativeBluetoothObject != null)
+        AndroidJavaObject nativeNotificationObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
+        if (nativeNotificationObject != null)
         {
-            nativeBluetoothObject.CallStatic("ShowNotificationSpecialTime", id, string.Empty, titile, content, time.Year, time.Month, time.Day,  time.Hour,time.Minute, time.Second);
+            nativeNotificationObject.CallStatic("ShowNotificationSpecialTime", id, string.Empty, titile, content, time.Year, time.Month, time.Day,  time.Hour,time.Minute, time.Second);
             PlayerPrefs.SetInt("notifictionId", id);
-            nativeBluetoothObject.Dispose();
+            nativeNotificationObject.Dispose();
         }
     }
 
@@ -59,14 +59,14 @@ public class LocalNotificationHelper
     /// <param name="intervalSeconds"></param>
     public static void ShowNotificationRepeated(string titile, string content, int firstHour, int firstMinite, int firstSeconds, int intervalSeconds)
     {
-        AndroidJavaObject nativeBluetoothObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
-        if (nativeBluetoothObject != null)
+        AndroidJavaObject nativeNotificationObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
+        if (nativeNotificationObject != null)
         {
             int id = PlayerPrefs.GetInt("notifictionId");
             id++;
-            nativeBluetoothObject.CallStatic("ShowNotificationRepeated", id, string.Empty, titile, content, firstHour, firstMinite, firstSeconds, intervalSeconds);
+            nativeNotificationObject.CallStatic("ShowNotificationRepeated", id, string.Empty, titile, content, firstHour, firstMinite, firstSeconds, intervalSeconds);
             PlayerPrefs.SetInt("notifictionId", id);
-            nativeBluetoothObject.Dispose();
+            nativeNotificationObject.Dispose();
         }
     }
       
@@ -75,12 +75,12 @@ public class LocalNotificationHelper
     /// </summary>
     public static void SetNotificationOpenTips()
     {
-        AndroidJavaObject nativeBluetoothObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
+        AndroidJavaObject nativeNotificationObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
         string tips = "通知栏没有打开，请去设置页面设置";
-        if (nativeBluetoothObject != null)
+        if (nativeNotificationObject != null)
         {
-            nativeBluetoothObject.CallStatic("OpenNotificationPanelSetting", tips);
-            nativeBluetoothObject.Dispose();
+            nativeNotificationObject.CallStatic("OpenNotificationPanelSetting", tips);
+            nativeNotificationObject.Dispose();
         }  
     }
 
@@ -89,11 +89,11 @@ public class LocalNotificationHelper
     /// </summary>
     public static void ClearNotification()
     {
-        AndroidJavaObject nativeBluetoothObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
-        if (nativeBluetoothObject != null)
+        AndroidJavaObject nativeNotificationObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
+        if (nativeNotificationObject != null)
         {
-            nativeBluetoothObject.CallStatic("ClearNotification");
-            nativeBluetoothObject.Dispose();
+            nativeNotificationObject.CallStatic("ClearNotification");
+            nativeNotificationObject.Dispose();
         }
     }
     /// <summary>
@@ -115,11 +115,11 @@ public class LocalNotificationHelper
 	/// </summary>
 	public static void CancelSetNotification(int id)
     {
-        AndroidJavaObject nativeBluetoothObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
-        if (nativeBluetoothObject != null)
+        AndroidJavaObject nativeNotificationObject = new AndroidJavaObject("com.WeldaTra.AndroidPlugin.NotificationHelper");
+        if (nativeNotificationObject != null)
         {
-            nativeBluetoothObject.CallStatic("CancelNotification", id);
-            nativeBluetoothObject.Dispose();
+            nativeNotificationObject.CallStatic("CancelNotification", id);
+            nativeNotificationObject.Dispose();
         }
     }
 }
