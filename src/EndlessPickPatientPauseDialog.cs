@@ -156,7 +156,7 @@ public class EndlessPickPatientPauseDialog : BaseAdDialog<EndlessPickPatientPaus
             BaseDialog<MakeSureDialog>.Instance.ShowInfo(description, delegate
             {
                 // Runs only if the player confirms.
-                BaseSinglton<MissionManager>.Instance.ReStartCurMission();;
+                BaseSinglton<MissionManager>.Instance.ReStartCurMission();
             }, delegate { BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent += OnMakeSureHide; });
 
         }
@@ -168,7 +168,7 @@ public class EndlessPickPatientPauseDialog : BaseAdDialog<EndlessPickPatientPaus
             string description = LanguageManager.Instance.GetValue(1016006);
             BaseDialog<MakeSureDialog>.Instance.ShowInfo(description, delegate
             {
-                BaseSinglton<MissionManager>.Instance.RenounceMission();;
+                BaseSinglton<MissionManager>.Instance.RenounceMission();
             }, delegate { BaseDialog<MakeSureDialog>.Instance.OnShowOrHideEvent += OnMakeSureHide; });
         }
         else if (btn == _btnClose)
