@@ -445,7 +445,7 @@ public class ControlDialog : BaseDialog<ControlDialog>
     {
         // Every mode is disabled before one is enabled so only one steering scheme drives the
         // input.
-        _controlModeButton.DisEnableMode();
+        _controlModeLine.DisEnableMode();
         _controlModeButton.DisEnableMode();
         _controlModeEmulation.DisEnableMode();
         _controlModeGravity.DisEnableMode();
