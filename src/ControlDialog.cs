@@ -402,7 +402,7 @@ public class ControlDialog : BaseDialog<ControlDialog>
                 // The wait shown in the message is fixed at 30 and does not come from the actual
                 // remaining cooldown.
                 string informStr = LanguageManager.Instance.GetValueToFormat(1027006,
-                    30.ToString());
+                    GameConfig.RESCUE_SERVICE_DELAY.ToString());
                 InformDialog.Instance.ShowInformOnly(informStr, false);
                 return;
             }
