@@ -67,7 +67,7 @@ public class NormalPickPatientFailedDialog : BaseDialog<NormalPickPatientFailedD
         // hide the dialog.
         AnimationEventLoader animationEvtLoader = AnimationEventLoader.BuildBind(_anim);
         animationEvtLoader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_OUT), 1f,
-            new AnimationEventLoader.AnimEventHandle(OnAnimOutEnd));
+            OnAnimOutEnd);
     }
 
     public override void CanvasShowLogic()

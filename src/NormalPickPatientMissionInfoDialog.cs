@@ -51,7 +51,7 @@ public class NormalPickPatientMissionInfoDialog : BaseDialog<NormalPickPatientMi
 
         AnimationEventLoader animationEvtLoader = AnimationEventLoader.BuildBind(_anim);
         animationEvtLoader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_OUT), 1f,
-            new AnimationEventLoader.AnimEventHandle(OnHideAnimEnd));
+            OnHideAnimEnd);
     }
 
     public override void CanvasHideLogic()

@@ -87,11 +87,11 @@ public class NormalPickPatientPauseDialog : BaseAdDialog<NormalPickPatientPauseD
 
         AnimationEventLoader animationEvtLoader = AnimationEventLoader.BuildBind(_anim);
         animationEvtLoader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_OUT), 1f,
-            new AnimationEventLoader.AnimEventHandle(OnHideAnimEnd));
+            OnHideAnimEnd);
         // The game is paused only once the in animation ends, so the window animates while the
         // game still runs.
         animationEvtLoader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_IN), 1f,
-            new AnimationEventLoader.AnimEventHandle(OnPlayAnimInEnd));
+            OnPlayAnimInEnd);
     }
 
     public override void CanvasShowLogic()
