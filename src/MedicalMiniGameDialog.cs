@@ -162,8 +162,8 @@ public class MedicalMiniGameDialog : BaseDialog<MedicalMiniGameDialog>
             // While the guide holds the lock, pause shows a notice and does nothing else.
             if (_guideLockPause)
             {
-                string a = LanguageManager.Instance.GetValue(1027002);
-                BaseDialog<InformDialog>.Instance.ShowInformOnly(a, false);
+                string informStr = LanguageManager.Instance.GetValue(1027002);
+                BaseDialog<InformDialog>.Instance.ShowInformOnly(informStr, false);
                 return;
             }
 
