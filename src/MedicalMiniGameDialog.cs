@@ -146,7 +146,7 @@ public class MedicalMiniGameDialog : BaseDialog<MedicalMiniGameDialog>
         // fills 42% of the bar.
         if (_miniGame.IsOpenthreatment)
         {
-            _txtProcTips.text = LanguageManager.Instance.GetValueToFormat(1013005, new string[] { (100 * _miniGame.ThreatmentProc).ToString("F1") });
+            _txtProcTips.text = LanguageManager.Instance.GetValueToFormat(1013005, (100 * _miniGame.ThreatmentProc).ToString("F1"));
             _imgProc.fillAmount = _miniGame.ThreatmentProc;
         }
     }
