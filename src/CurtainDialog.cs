@@ -112,12 +112,12 @@ public class CurtainDialog : BaseDialog<CurtainDialog>
 
     private void InitAnimEvent()
     {
-        var completeIEvent = _anim.GetClip(ANIM_NAME_COMPLETE);
+        var completeClip = _anim.GetClip(ANIM_NAME_COMPLETE);
         AnimationEventLoader event_loader = AnimationEventLoader.BuildBind(_anim);
         // Midpoint event at normalized time 0.5, when the screen is fully black; scene swaps
         // belong there.
-        event_loader.AddAnimationEvent(completeIEvent, 0.5f, OnCompleteInterludeMid);
-        event_loader.AddAnimationEvent(completeIEvent, 1, OnCompleteInterludeLast);
+        event_loader.AddAnimationEvent(completeClip, 0.5f, OnCompleteInterludeMid);
+        event_loader.AddAnimationEvent(completeClip, 1, OnCompleteInterludeLast);
 
         event_loader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_HIDE), 1, OnAnimHideEnd);
     }
