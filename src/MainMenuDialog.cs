@@ -206,8 +206,7 @@ public class MainMenuDialog : BaseDialog<MainMenuDialog>
     /// </summary>
     public int CoolTime()
     {
-        int tim = GetTimeNowTimeStamp() - PlayerPrefs.GetInt("LastFreeGoldDay");
-        return tim;
+        return GetTimeNowTimeStamp() - PlayerPrefs.GetInt("LastFreeGoldDay");
     }
 
     /// <summary>
