@@ -354,9 +354,9 @@ public class MainMenuDialog : BaseDialog<MainMenuDialog>
                 // again after 600 s.
                 AlneNorAdManager.Instance.PlayVideo(1, AlneNorSdk.PAGE_MAIN, (onFinish) =>
                 {
-                    SaveDataManager.Instance.AddMoney(100);
+                    SaveDataManager.Instance.AddMoney(GameConfig.FreeMoneyForMainDialog);
                     PlayerPrefsTools.AddForFreeMoneyForMainMenuDialogCount();
-                    BaseDialog<InformDialog>.Instance.ShowInformOnly(LanguageManager.Instance.GetValueToFormat(8002001, new string[] { 100.ToString() }), true);
+                    BaseDialog<InformDialog>.Instance.ShowInformOnly(LanguageManager.Instance.GetValueToFormat(8002001, new string[] { GameConfig.FreeMoneyForMainDialog.ToString() }), true);
                     PlayerPrefs.SetInt("LastFreeGoldDay", GetTimeNowTimeStamp());
                     _btnFreeCoins.gameObject.SetActive(false);
                 });

@@ -136,9 +136,9 @@ public class NoMoneyTipsDialog : BaseAdDialog<NoMoneyTipsDialog> {
                 {
                     // The reward is granted inside the completion callback, so closing the video
                     // early adds no money and keeps the free count unchanged.
-                    SaveDataManager.Instance.AddMoney(200);
+                    SaveDataManager.Instance.AddMoney(GameConfig.WATCH_VIDEO_AWARD_MONEY);
                     PlayerPrefsTools.AddForFreeMoneyCount();
-                    BaseDialog<InformDialog>.Instance.ShowInformOnly(LanguageManager.Instance.GetValueToFormat(8002001, 200.ToString()));
+                    BaseDialog<InformDialog>.Instance.ShowInformOnly(LanguageManager.Instance.GetValueToFormat(8002001, GameConfig.WATCH_VIDEO_AWARD_MONEY.ToString()));
                 });
             }
         }

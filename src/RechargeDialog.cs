@@ -142,11 +142,9 @@ public class RechargeDialog : BaseDialog<RechargeDialog>
             {
                 QiXunAdManager.Instance.PlayVideo(1, QiXunSdk.PAGE_MAIN, (onFinsh) =>
                 {
-                    BaseDialog<InformDialog>.Instance.ShowInformOnly(LanguageManager.Instance.GetValueToFormat(8002001, "100"), true);
+                    BaseDialog<InformDialog>.Instance.ShowInformOnly(LanguageManager.Instance.GetValueToFormat(8002001, GameConfig.TheStoreFreeCoinsCount.ToString()), true);
 
-                    // The 100 coins added here must match the "100" in the notice text above.
-                    // Change both together.
-                    SaveDataManager.Instance.AddMoney(100);
+                    SaveDataManager.Instance.AddMoney(GameConfig.TheStoreFreeCoinsCount);
                     // The flag is set before the button state is refreshed so that the next call
                     // hides the button and the reward cannot be claimed a second time.
                     PlayerPrefsTools.SetTheStoreFreeCoinsCount(true);
