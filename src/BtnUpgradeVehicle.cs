@@ -228,7 +228,7 @@ public class BtnUpgradeVehicle
     private bool CanUpgrade()
     {
         // Equal money is enough: 500 money and a cost of 500 allows the upgrade.
-        return SaveDataManager.Instance.Money >= GetUpgradeCost(_vehiclePropertyType) ? true : false;
+        return SaveDataManager.Instance.Money >= GetUpgradeCost(_vehiclePropertyType);
     }
 
     /// <summary>
