@@ -322,7 +322,7 @@ public class TaskNormalItem : BaseComponet
         int iconSpan = spanScope - gapSpan;
 
         //单个图片的角度
-        float singleAngle = (float)iconSpan / (float)maxTime;
+        float singleAngle = (float)iconSpan / maxTime;
 
         // Icons start at 45, 68.25, 91.5, 114.75 in that example and end at 135, inside the 90
         // degree span.
