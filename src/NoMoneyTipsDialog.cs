@@ -127,7 +127,7 @@ public class NoMoneyTipsDialog : BaseAdDialog<NoMoneyTipsDialog> {
         else if (btn == _btnVideo)
         {
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick);
-            Hide(); ;
+            Hide();
             // Availability is checked again because the video may have been used or expired since
             // AfterShow ran.
             if (AlneNorAdManager.Instance.HaveVideo(AlneNorSdk.PAGE_GIFT))
