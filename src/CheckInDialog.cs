@@ -105,7 +105,7 @@ public class CheckInDialog : BaseAdDialog<CheckInDialog>
         {
             CheckInItem item = new CheckInItem(UIComType.CheckInItem, _signItemContent);
 
-            item.SetRechargeContent = checkInDataList[i];
+            item.SetCheckInContent = checkInDataList[i];
 
             item.SetCom();
         }

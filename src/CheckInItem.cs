@@ -146,7 +146,7 @@ public class CheckInItem : BaseComponet
         {
             Debug.Log("LorroFen set rechargecontent first");
         }
-        // Assign SetRechargeContent before SetCom, because RefreshClickData reads _CheckInContent.
+        // Assign SetCheckInContent before SetCom, because RefreshClickData reads _CheckInContent.
         RefreshClickData();
     }
 
@@ -162,7 +162,7 @@ public class CheckInItem : BaseComponet
         SignForReward();
     }
 
-    public CheckInDataList SetRechargeContent
+    public CheckInDataList SetCheckInContent
     {
         set
         {
