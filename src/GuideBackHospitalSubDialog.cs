@@ -15,15 +15,15 @@ public class GuideBackHospitalSubDialog : BaseSubDialog
     public override void AfterShow()
     {
         base.AfterShow();
-        TimerManager.Instance.AddDelayInvoke(1, new TimerManager.DelayHandleInstance.WaitToDoHandle(() => {
+        TimerManager.Instance.AddDelayInvoke(1, () => {
             PlotContent plotContent = UtilsTools.FindPlotContent(1007);
-            BaseDialog<PlotDialog>.Instance.PaddingPlot(plotContent, new PlotDialog.OnPlotEndHandle(() => 
+            BaseDialog<PlotDialog>.Instance.PaddingPlot(plotContent, () => 
             {
                 BaseSinglton<GuideManager>.Instance.OnGuideDone(GuideStage.GuideBackHospital);
                 Hide();
-            }));
+            });
             
-        }));
+        });
 
     }
 

@@ -10,15 +10,15 @@ public class GuideBackToFreeSubDialog : BaseSubDialog
     {
         base.AfterShow();
 
-        TimerManager.Instance.AddDelayInvoke(1, new TimerManager.DelayHandleInstance.WaitToDoHandle(() => {
+        TimerManager.Instance.AddDelayInvoke(1, () => {
             PlotContent plotContent = UtilsTools.FindPlotContent(1012);
-            BaseDialog<PlotDialog>.Instance.PaddingPlot(plotContent, new PlotDialog.OnPlotEndHandle(() =>
+            BaseDialog<PlotDialog>.Instance.PaddingPlot(plotContent, () =>
             {
                 BaseSinglton<GuideManager>.Instance.OnGuideDone(GuideStage.GuideBackToFree);
                 Hide();
-            }));
+            });
 
-        }));
+        });
     }
 
     public override void AfterHide()

@@ -30,13 +30,13 @@ public class GuideBeltUpSubDialog : BaseSubDialog
 
         _guideClickItem = new GuideClickItem(UIComType.GuideClickItem, _guideClickItemContent);
         _btnSafety.gameObject.SetActive(false);
-        TimerManager.Instance.AddDelayInvoke(2.5f, new TimerManager.DelayHandleInstance.WaitToDoHandle(()=> {
+        TimerManager.Instance.AddDelayInvoke(2.5f, ()=> {
             PlotContent plotContent = UtilsTools.FindPlotContent(1004);
-            BaseDialog<PlotDialog>.Instance.PaddingPlot(plotContent, new PlotDialog.OnPlotEndHandle(() => {
+            BaseDialog<PlotDialog>.Instance.PaddingPlot(plotContent, () => {
                 _btnSafety.gameObject.SetActive(true);
                 _guideClickItem.SetVisble(true);
-            }));
-        }));
+            });
+        });
         
     }
 

@@ -81,7 +81,7 @@ public class GuideGoGarageSubDialog : BaseSubDialog
         if (btn == _btnOpenMainmenu)
         {
 			UISounds.Instance.PlaySound (UISounds.UISoundType.BtnClick);
-            BaseSinglton<GuideEventManager>.Instance.AfterShowMainMenuHandle = new GuideEventHandle(ChangeToStep2);
+            BaseSinglton<GuideEventManager>.Instance.AfterShowMainMenuHandle = ChangeToStep2;
             BaseDialog<ControlDialog>.Instance.GuideOpenMainmenu();
             _step1.gameObject.SetActive(false);
         }
