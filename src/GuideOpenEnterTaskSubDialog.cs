@@ -43,7 +43,7 @@ public class GuideOpenEnterTaskSubDialog : BaseSubDialog
     public override void AfterShow()
     {
         base.AfterShow();
-        _guideTaskInfo = SaveDataManager.Instance.GetTaskInfo(1001);
+        _guideTaskInfo = SaveDataManager.Instance.GetTaskInfo(GameConfig.GuideTaskId);
         _step1GuideClickItem = new GuideClickItem(UIComType.GuideClickItem, _step1GuideClickItemContent);
         _step2GuideClickItem = new GuideClickItem(UIComType.GuideClickItem, _step2GuideClickItemContent);
         _step1.SetActive(false);
