@@ -106,8 +106,8 @@ public class GuideExplainDialog : BaseDialog<GuideExplainDialog>
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick, 0.0f);
             if (_curContent != null && _curContent.HaveNext)
             {
-                GuideExplainContent curContent = UtilsTools.FindGuideExplainContent(_curContent.NextGuideExplainId);
-                ShowNextGuideExplain(curContent);
+                GuideExplainContent nextContent = UtilsTools.FindGuideExplainContent(_curContent.NextGuideExplainId);
+                ShowNextGuideExplain(nextContent);
             }
             else
             {
