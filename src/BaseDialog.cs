@@ -221,14 +221,14 @@ public class BaseDialog<T> : IBaseDialog where T : new()
         }
         else
         {
-            int tmpint = UIManager.Instance.MaxSiblingIndex + offsetIndex;
-            if (tmpint < 0)
+            int siblingIndex = UIManager.Instance.MaxSiblingIndex + offsetIndex;
+            if (siblingIndex < 0)
             {
                 // For example, MaxSiblingIndex 2 with offset -5 gives -3, which is clamped to 0,
                 // the bottom of the parent.
-                tmpint = 0;
+                siblingIndex = 0;
             }
-            _panelTran.SetSiblingIndex(tmpint);
+            _panelTran.SetSiblingIndex(siblingIndex);
         }
     }
     public virtual void Update()
