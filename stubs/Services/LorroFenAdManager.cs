@@ -1,4 +1,4 @@
-// Stands in for the third-named SDK wrapper (video check, open QQ chat, open mail client).
+// Stands in for the LorroFen SDK wrapper (video check, open QQ chat, open mail client).
 using UnityEngine;
 
 public class LorroFenAdManager

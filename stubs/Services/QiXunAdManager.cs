@@ -1,4 +1,4 @@
-// Stands in for the second-named ad SDK (video, interstitial, banner); it forwards to AlneNorAdManager.
+// Stands in for the QiXun ad SDK (video, interstitial, banner); it forwards to AlneNorAdManager.
 using System;
 using UnityEngine;
 
