@@ -15,54 +15,54 @@ public class LayersName
 
     public static int LayerExhibitionVehicle
     {
-        get { return GetLayerMask(ExhibitionVehicle); }
+        get { return GetLayer(ExhibitionVehicle); }
     }
 
     public static int LayerDriveVehicle
     {
-        get { return GetLayerMask(DriveVehicle); }
+        get { return GetLayer(DriveVehicle); }
     }
 
     public static int LayerMiniMap
     {
-        get { return GetLayerMask(MiniMap); }
+        get { return GetLayer(MiniMap); }
     }
 
     public static int LayerBuilding
     {
-        get { return GetLayerMask(Building); }
+        get { return GetLayer(Building); }
     }
 
     public static int LayerTraffic
     {
-        get { return GetLayerMask(Traffic); }
+        get { return GetLayer(Traffic); }
     }
 
     public static int LayerTrafficSenor
     {
-        get { return GetLayerMask(TrafficSenor); }
+        get { return GetLayer(TrafficSenor); }
     }
 
     public static int LayerTrafficDetection
     {
-        get { return GetLayerMask(TrafficDetection); }
+        get { return GetLayer(TrafficDetection); }
     }
 
     public static int LayerProp
     {
-        get { return GetLayerMask(Prop); }
+        get { return GetLayer(Prop); }
     }
 
     public static int LayerMission
     {
-        get { return GetLayerMask(Mission); }
+        get { return GetLayer(Mission); }
     }
 
     /// <summary>
-    /// Despite the name, this returns the layer index, not a bitmask, and gives -1 for an unknown
-    /// name; shift 1 by it to build a mask.
+    /// Returns the layer index, not a bitmask, and -1 for an unknown name; shift 1 by it to build
+    /// a mask.
     /// </summary>
-    static int GetLayerMask(string layerName)
+    static int GetLayer(string layerName)
     {
         return UnityEngine.LayerMask.NameToLayer(layerName);
     }
