@@ -62,7 +62,7 @@ public class NoMoneyTipsDialog : BaseAdDialog<NoMoneyTipsDialog> {
         // finishes once that clip reaches its end event.
         AnimationEventLoader animationEvtLoader = AnimationEventLoader.BuildBind(_anim);
         animationEvtLoader.AddAnimationEvent(_anim.GetClip(ANIM_NAME_OUT), 1f,
-            new AnimationEventLoader.AnimEventHandle(Hide));
+            Hide);
     }
 
     public override void CanvasShowLogic()
